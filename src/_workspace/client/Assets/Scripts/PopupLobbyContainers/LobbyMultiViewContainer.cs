@@ -1,0 +1,773 @@
+using UnityEngine;
+using System.Collections;
+using Facebook.Unity;
+using System.Collections.Generic;
+using Assets.Scripts.Util;
+
+public class LobbyMultiViewContainer : MonoBehaviour
+{
+
+    public GameObject[] multiTypeButtons;
+
+    GameObject selectedMultiModeObject;
+
+    public GameObject waitRoomContainer;
+
+    public UILabel roomStatusLabel;
+
+    public GameObject leaveRoomButton;
+
+    public UITexture player1_Icon;
+
+    public UILabel player1_NameLabel;
+
+    public UISprite player1_flag;
+
+    public UITexture player2_Icon;
+
+    public UILabel player2_NameLabel;
+
+    public UISprite player2_flag;
+
+    public GameObject player2_waitObjects;
+
+    public GameObject player2_RollingSprite;
+
+    public UILabel prizeLabel;
+
+    public GameObject coinEffect;
+
+    public UILabel multi_1_LimitedLabel;
+    public UILabel multi_2_LimitedLabel;
+    public UILabel multi_3_LimitedLabel;
+    public UILabel multi_4_LimitedLabel;
+    public UILabel multi_5_LimitedLabel;
+
+    public bool isReadyStart = false;
+
+    private int multiInGameEnterWaitingTime = 15;
+    private float multiInGameEnterWaitTimer = 0f;
+
+    private float WaitingAITimer = 0;
+
+    private bool isMatched = false;
+
+    private bool isFindRivalSound = false;
+
+    void Awake()
+    {
+
+    }
+
+    // Use this for initialization
+    void Start()
+    {
+
+    }
+
+    void OnEnable()
+    {
+
+        for (int i = 0; i < multiTypeButtons.Length; i++)
+        {
+			multiTypeButtons [i].transform.Find("PrizeLabel").GetComponent<UILabel>().text = Common.multiPrize[i].ToString("#,###");
+			multiTypeButtons [i].transform.Find("OverseasGroup/EntryFeeLabel").GetComponent<UILabel> ().text = (Common.multiPrize [i] / 2).ToString ("#,###");
+			multiTypeButtons [i].transform.Find("OverseasGroup/RentalFeeLabel").GetComponent<UILabel> ().text = Common.multiPrizeRentalFee[i].ToString ("#0%") + " OF PRIZE";
+			multiTypeButtons [i].transform.Find("OverseasGroup").gameObject.SetActive (true);
+        }
+
+        waitRoomContainer.SetActive(false);
+
+        roomStatusLabel.gameObject.SetActive(false);
+
+        coinEffect.SetActive(false);
+
+        if ((int)MoveOpenMenuManager.Instance.multi_1_LimitedData.level > (int)Common.mainUserInfo.level)
+        {
+            multi_1_LimitedLabel.gameObject.SetActive(true);
+            multi_1_LimitedLabel.text = "LV." + ((int)MoveOpenMenuManager.Instance.multi_1_LimitedData.level).ToString();
+        }
+        else
+        {
+            multi_1_LimitedLabel.gameObject.SetActive(false);
+        }
+
+        if ((int)MoveOpenMenuManager.Instance.multi_2_LimitedData.level > (int)Common.mainUserInfo.level)
+        {
+            multi_2_LimitedLabel.gameObject.SetActive(true);
+            multi_2_LimitedLabel.text = "LV." + ((int)MoveOpenMenuManager.Instance.multi_2_LimitedData.level).ToString();
+        }
+        else
+        {
+            multi_2_LimitedLabel.gameObject.SetActive(false);
+        }
+
+        if ((int)MoveOpenMenuManager.Instance.multi_3_LimitedData.level > (int)Common.mainUserInfo.level)
+        {
+            multi_3_LimitedLabel.gameObject.SetActive(true);
+            multi_4_LimitedLabel.gameObject.SetActive(true);
+            multi_5_LimitedLabel.gameObject.SetActive(true);
+            multi_3_LimitedLabel.text = "LV." + ((int)MoveOpenMenuManager.Instance.multi_3_LimitedData.level).ToString();
+            multi_4_LimitedLabel.text = "LV." + ((int)MoveOpenMenuManager.Instance.multi_3_LimitedData.level).ToString();
+            multi_5_LimitedLabel.text = "LV." + ((int)MoveOpenMenuManager.Instance.multi_3_LimitedData.level).ToString();
+        }
+        else
+        {
+            multi_3_LimitedLabel.gameObject.SetActive(false);
+            multi_4_LimitedLabel.gameObject.SetActive(false);
+            multi_5_LimitedLabel.gameObject.SetActive(false);
+        }
+
+        isMatched = false;
+        multiInGameEnterWaitTimer = 0f;
+    }
+
+    void OnDisable()
+    {
+        SetFindRivalSound(false);
+    }
+
+    public void OnStartMultiPlay(GameObject selected)
+    {
+        if (int.Parse(selected.name) + 3 == 3 && (int)MoveOpenMenuManager.Instance.multi_1_LimitedData.level > (int)Common.mainUserInfo.level)
+        {
+            return;
+        }
+
+        if (int.Parse(selected.name) + 3 == 4 && (int)MoveOpenMenuManager.Instance.multi_2_LimitedData.level > (int)Common.mainUserInfo.level)
+        {
+            return;
+        }
+
+        if (int.Parse(selected.name) + 3 == 5 && (int)MoveOpenMenuManager.Instance.multi_3_LimitedData.level > (int)Common.mainUserInfo.level)
+        {
+            return;
+        }
+
+        if (int.Parse(selected.name) + 3 == 6 && (int)MoveOpenMenuManager.Instance.multi_3_LimitedData.level > (int)Common.mainUserInfo.level)
+        {
+            return;
+        }
+
+        if (int.Parse(selected.name) + 3 == 7 && (int)MoveOpenMenuManager.Instance.multi_3_LimitedData.level > (int)Common.mainUserInfo.level)
+        {
+            return;
+        }
+
+        if (int.Parse(selected.name) + 3 == 3 && Common.multiEasyLimitCoin <= (int)Common.mainUserInfo.gold)
+        {
+            PopupDialogController.Create(
+                StringDatabase.GetString("UI_DialogTitleMessage"),
+                string.Format(StringDatabase.GetString("UI_MultiPlayLimitCoin"), FMUtil.FormatComma(Common.multiEasyLimitCoin)),
+                PopupType.MB_OK,
+                null,
+                string.Empty,
+                string.Empty,
+                string.Empty,
+                false,
+                string.Empty);
+
+            return;
+        }
+
+        if (int.Parse(selected.name) + 3 == 4 && Common.multiNomalLimitCoin <= (int)Common.mainUserInfo.gold)
+        {
+            PopupDialogController.Create(
+                StringDatabase.GetString("UI_DialogTitleMessage"),
+                string.Format(StringDatabase.GetString("UI_MultiPlayLimitCoin"), FMUtil.FormatComma(Common.multiNomalLimitCoin)),
+                PopupType.MB_OK,
+                null,
+                string.Empty,
+                string.Empty,
+                string.Empty,
+                false,
+                string.Empty);
+
+            return;
+        }
+
+
+
+        if (Application.internetReachability == NetworkReachability.NotReachable)
+        {
+            PopupDialogController.Create(
+            StringDatabase.GetString("UI_DialogTitleMessage"),
+            StringDatabase.GetString("SYSTEM_MSG_UnableConnectNetwork"),
+            PopupType.MB_OK,
+            gameObject,
+            "OnUnConnectInternetConfirm",
+            "OnCancel",
+            string.Empty,
+            false,
+            string.Empty);
+
+            return;
+        }
+
+        selectedMultiModeObject = selected;
+
+        if (UM_GameServiceManager.Instance.ConnectionSate != UM_ConnectionState.CONNECTED)
+        {
+            MainLobbyController._instance.loadingTopPanel.SetActive(true);
+            LoginManager.Instance.LoginCheck(MainLobbyController._instance.loadingTopPanel, gameObject, "EndLoginCheck", true);
+            return;
+        }
+
+        {
+            int multiStartNeedPrice = GameManager.Instance.GetMultiPlayBettingPrice(int.Parse(selected.name));
+            if ((int)Common.mainUserInfo.gold < multiStartNeedPrice)
+            {
+                PopupDialogController.Create(
+                      StringDatabase.GetString("UI_DialogTitleMessage"),
+                      string.Format(StringDatabase.GetString("UI_MultiStartNeedPrice"), FMUtil.FormatComma(multiStartNeedPrice)),
+                      PopupType.MB_OKCancle,
+                      gameObject,
+                      "OnChargeButton",
+                      string.Empty,
+                      string.Empty,
+                      false,
+                      string.Empty);
+
+                return;
+            }
+
+            GameManager.Instance.MultiWinPrice(int.Parse(selected.name));
+
+            isReadyStart = false;
+
+            coinEffect.SetActive(false);
+
+            NetworkManager.Instance.myPlayerNo_GK = 0;
+            NetworkManager.Instance.rivalPlayerNo_GK = 0;
+
+            WaitingAITimer = 0f;
+            MultiAIManager.Instance.isMultiAIStart = false;
+
+            NetworkManager.Instance.ResetBattleInfo();
+
+            isMatched = false;
+            multiInGameEnterWaitTimer = 0f;
+
+            roomStatusLabel.text = "경기를 준비중 입니다.";
+            UM_GameServiceManager.OnPlayerDisconnected += OnPlayerDisconnected;
+
+            NetworkManager.Instance.OnDisconnected = this.OnDisconnected;
+            NetworkManager.Instance.OnConnectedRival = this.OnConnectedRival;
+            NetworkManager.Instance.OnDisconnectedRival = this.OnDisconnectedRival;
+
+            NetworkManager.Instance.SetEventRecvFunction(PacketHeader.SendPlayerInfo, OnRecvPlayerInfo);
+
+            leaveRoomButton.SetActive(false);
+            player1_Icon.mainTexture = Common.ResourceLoad("Graphics/Texture/man_icon_blue", FileType.prefab) as Texture;
+            player2_Icon.mainTexture = Common.ResourceLoad("Graphics/Texture/man_icon_red", FileType.prefab) as Texture;
+            player2_NameLabel.text = string.Empty;
+
+            player1_flag.spriteName = CountryCodeDatabase.GetNationalFlagName(Common.mainUserInfo.countryCode);
+            player2_flag.gameObject.SetActive(false);
+
+            prizeLabel.text = Common.multiPrize[int.Parse(selected.name)].ToString("#,###");
+            player2_RollingSprite.SetActive(true);
+            player2_waitObjects.SetActive(true);
+            NetworkManager.Instance.OnEnteredRoom = OnEnteredRoom;
+            NetworkManager.Instance.OnLeavedRoom = OnLeavedRoom;
+
+            GooglePlayManager.Instance.player.BigPhotoLoaded += OnActionPlayer1Icon_Loaded;
+
+            GooglePlayManager.Instance.player.LoadImage();
+
+            waitRoomContainer.SetActive(true);
+            UIHelper.ResetForwardTweener(waitRoomContainer);
+            player1_NameLabel.text = GooglePlayManager.Instance.player.name;
+            NetworkManager.Instance.ConnectRoom((GamePlayMode)int.Parse(selected.name) + 3);
+
+            SetFindRivalSound(true);
+            
+        }
+    }
+
+    void SetFindRivalSound(bool isOn)
+    {
+        if (isOn && isFindRivalSound) return;
+
+        if (isOn)
+        {
+            SoundManager.Instance.PlaySFX("sys_find_rival", 0f, true);
+        }
+        else
+        {
+            SoundManager.Instance.StopSFX("sys_find_rival");
+        }
+        isFindRivalSound = isOn;
+    }
+
+    public void OnActionPlayer1Icon_Loaded(Texture2D iconTexture)
+    {
+        GooglePlayManager.Instance.player.BigPhotoLoaded -= OnActionPlayer1Icon_Loaded;
+        player1_Icon.mainTexture = iconTexture;
+    }
+
+    void HandleOnPlayerPhotoLoaded(GK_UserPhotoLoadResult result)
+    {
+        if (result.IsSucceeded)
+        {
+            player1_Icon.mainTexture = GameCenterManager.Player.BigPhoto;
+        }
+    }
+
+    public void OnLeaveRoom()
+    {
+        NetworkManager.Instance.LeaveRoom();
+
+        waitRoomContainer.SetActive(false);
+
+        {
+            SetFindRivalSound(false);
+            isReadyStart = false;
+            GameManager.Instance.gamePlayMode = GamePlayMode.Size;
+        }
+
+        isMatched = false;
+
+        WaitingAITimer = 0f;
+        multiInGameEnterWaitTimer = 0f;
+        MultiAIManager.Instance.isMultiAIStart = false;
+    }
+
+    void OnPlayerDisconnected()
+    {
+        isReadyStart = false;
+        waitRoomContainer.SetActive(false);
+        SetFindRivalSound(false);
+        GameManager.Instance.gamePlayMode = GamePlayMode.Size;
+        PopupDialogController.Create(
+        StringDatabase.GetString("UI_DialogTitleMessage"),
+        StringDatabase.GetString("SYSTEM_MSG_ConnectionClosed"),
+        PopupType.MB_OK,
+        gameObject,
+        "OnUnConnectInternetConfirm",
+        "OnCancel",
+        string.Empty,
+        false,
+        string.Empty);
+    }
+
+    public void StartCloudSave()
+    {
+        MainLobbyController._instance.loadingTopPanel.SetActive(true);
+        GameCloudSaveManager.Instance.SaveToCloud(gameObject, "EndCloudSave", true);
+    }
+
+    public void EndCloudSave(string endCloudSaveResultDesc)
+    {
+        MainLobbyController._instance.loadingTopPanel.SetActive(false);
+        EndCloudSaveStartMultiPlay();
+    }
+
+    public void EndCloudSaveStartMultiPlay()
+    {
+        OnStartMultiPlay(selectedMultiModeObject);
+    }
+
+    public void EndLoginCheck()
+    {
+        if (UM_GameServiceManager.Instance.ConnectionSate != UM_ConnectionState.CONNECTED)
+        {
+            string errMsg = string.Empty;
+            errMsg = StringDatabase.GetString("SYSTEM_MSG_GooglePlayUnableConnect");
+
+            MainLobbyController._instance.loadingTopPanel.SetActive(false);
+
+            PopupDialogController.Create(
+                StringDatabase.GetString("UI_DialogTitleMessage"),
+                errMsg,
+                PopupType.MB_OK,
+                gameObject,
+                "OnUnConnectInternetConfirm",
+                "OnCancel",
+                string.Empty,
+                false,
+                string.Empty);
+            return;
+        }
+
+        StartCloudSave();
+    }
+
+    public void OnUnConnectInternetConfirm()
+    {
+        waitRoomContainer.SetActive(false);
+    }
+
+    void FixedUpdate()
+    {
+        if (gameObject.activeInHierarchy && NetworkManager.Instance.myPlayer != null && NetworkManager.Instance.rivalPlayer != null && !waitRoomContainer.activeInHierarchy && isMatched)
+        {
+            multiInGameEnterWaitTimer += Time.deltaTime;
+
+            if (multiInGameEnterWaitTimer > multiInGameEnterWaitingTime)
+            {
+                OnLeaveRoom();
+                multiInGameEnterWaitTimer = 0f;
+
+                if (MainLobbyController._instance.loadingTopPanel.activeInHierarchy)
+                {
+                    MainLobbyController._instance.loadingTopPanel.SetActive(false);
+                }
+            }
+        }
+
+        if (waitRoomContainer.activeInHierarchy && MultiAIManager.Instance.isMultiAIStart == false && NetworkManager.Instance.rivalPlayer == null &&
+            isMatched == false
+            )
+        {
+            WaitingAITimer += Time.deltaTime;
+
+            if (WaitingAITimer > MultiAIManager.Instance.multiAIWaitingTime)
+            {
+                WaitingAITimer = 0f;
+                MultiAIManager.Instance.isMultiAIStart = true;
+                AIPlay();
+            }
+        }
+
+        if (UM_GameServiceManager.Instance.ConnectionSate == UM_ConnectionState.CONNECTED && NetworkManager.Instance.IsReadyStartGame() &&
+            GooglePlayRTM.Instance.currentRoom.participants.Count == 2 && MultiAIManager.Instance.isMultiAIStart == false && waitRoomContainer.activeInHierarchy)
+        {
+            isMatched = true;
+
+            WaitingAITimer = 0f;
+            MultiAIManager.Instance.isMultiAIStart = false;
+
+            NetworkManager.Instance.SendFirstCountryCode();
+
+            GP_Participant rivalPlayer = NetworkManager.Instance.rivalPlayer;
+            GP_Participant myPlayer = NetworkManager.Instance.myPlayer;
+
+            bool isMe1P = false;
+
+            if (rivalPlayer == null || myPlayer == null)
+            {
+                for (int i = 0; i < GooglePlayRTM.Instance.currentRoom.participants.Count; ++i)
+                {
+                    GP_Participant participant = GooglePlayRTM.Instance.currentRoom.participants[i];
+                    if (!participant.playerId.Contains("-1"))
+                    {
+                        myPlayer = NetworkManager.Instance.myPlayer = participant;
+
+                        if (i == 0)
+                        {
+                            isMe1P = true;
+                        }
+                    }
+                    else
+                    {
+                        rivalPlayer = NetworkManager.Instance.rivalPlayer = participant;
+                    }
+
+                    if (myPlayer != null && myPlayer.BigPhoto == null)
+                    {
+                        myPlayer.LoadBigPhoto();
+                    }
+                    if (rivalPlayer != null && rivalPlayer.BigPhoto == null)
+                    {
+                        rivalPlayer.LoadBigPhoto();
+                    }
+                }
+
+                if (isMe1P)
+                {
+                    NetworkManager.Instance.isFirstPlayer = NetworkManager.Instance.isMyTurn = true;
+                }
+                else
+                {
+                    NetworkManager.Instance.isFirstPlayer = NetworkManager.Instance.isMyTurn = false;
+                }
+                return;
+            }
+
+            leaveRoomButton.SetActive(false);
+
+            player2_waitObjects.SetActive(false);
+            player2_RollingSprite.SetActive(false);
+
+            SetFindRivalSound(false);
+
+            roomStatusLabel.text = "잠시후 경기가 시작됩니다.";
+            player2_NameLabel.text = rivalPlayer.DisplayName;
+            player2_Icon.mainTexture = rivalPlayer.BigPhoto;
+
+            if (null == rivalPlayer.BigPhoto)
+            {
+                player2_Icon.mainTexture = Common.ResourceLoad("Graphics/Texture/man_icon_red", FileType.prefab) as Texture;
+            }
+
+            if (!string.IsNullOrEmpty(NetworkManager.Instance.rivalCountryCode) &&
+                NetworkManager.Instance.rivalCountryCode != string.Empty)
+            {
+                player2_flag.gameObject.SetActive(true);
+                player2_flag.spriteName = CountryCodeDatabase.GetNationalFlagName(NetworkManager.Instance.rivalCountryCode);
+            }
+
+            if (!isReadyStart)
+            {
+                SoundManager.Instance.PlaySFX("sys_coin", 0f, false);
+                coinEffect.SetActive(true);
+                StartCoroutine(prizeLabel.gameObject.GetComponent<IncreaseCountLabel>().StartCounter(
+                    Common.multiPrize[int.Parse(selectedMultiModeObject.name)],
+                    1f
+                    ));
+                isReadyStart = true;
+            }
+
+            if (!isSendReqStart && isReadyStart && NetworkManager.Instance.isFirstPlayer)
+            {
+                isSendReqStart = true;
+                Invoke("OnSendPlayerInfo", 1.5f);
+            }
+        }
+        else if (NetworkManager.Instance.IsJoinedRoom() && !MultiAIManager.Instance.isMultiAIStart)
+        {
+            leaveRoomButton.SetActive(true);
+            isSendReqStart = false;
+            isReadyStart = false;
+        }
+    }
+
+    public void OnSendPlayerInfo()
+    {
+        Packet_PlayerInfo playerInfoPacket = new Packet_PlayerInfo();
+        playerInfoPacket.header = PacketHeader.SendPlayerInfo.ToString();
+        playerInfoPacket.bulletIndex = (int)Common.mainUserInfo.currentBulletIndex;
+        playerInfoPacket.rifleIndex = (int)Common.mainUserInfo.currentRiffleIndex;
+        playerInfoPacket.scopeIndex = (int)Common.mainUserInfo.currentScopeIndex;
+        playerInfoPacket.armIndex = (int)Common.mainUserInfo.currentArmIndex;
+
+        NetworkManager.Instance.SendPacket<Packet_PlayerInfo>(playerInfoPacket);
+    }
+
+    private bool isSendReqStart = false;
+
+    public void OnRecvPlayerInfo(string recvPacketStr)
+    {
+        if (!NetworkManager.Instance.isFirstPlayer)
+        {
+            OnSendPlayerInfo();
+        }
+
+        Packet_PlayerInfo playerInfoPacket = LitJson.JsonMapper.ToObject<Packet_PlayerInfo>(recvPacketStr);
+
+        if (Common.rivalUserInfo == null)
+        {
+            Common.rivalUserInfo = new UserInfo();
+        }
+
+        Common.rivalUserInfo.currentRiffleIndex = playerInfoPacket.rifleIndex;
+        Common.rivalUserInfo.currentBulletIndex = playerInfoPacket.bulletIndex;
+        Common.rivalUserInfo.currentScopeIndex = playerInfoPacket.scopeIndex;
+        Common.rivalUserInfo.currentArmIndex = playerInfoPacket.armIndex;
+
+        MainLobbyController._instance.OnStartMultiGame(GameManager.Instance.gamePlayMode);
+    }
+
+    public void OnEnteredRoom(GP_GamesStatusCodes retCode)
+    {
+        if (retCode != GP_GamesStatusCodes.STATUS_OK)
+        {
+            return;
+        }
+
+        roomStatusLabel.text = StringDatabase.GetString("SYSTEM_MSG_FindingRival");
+    }
+
+    public void OnLeavedRoom(GP_RTM_Result retCode)
+    {
+        if (retCode.status != GP_GamesStatusCodes.STATUS_OK)
+        {
+            return;
+        }
+
+        waitRoomContainer.SetActive(false);
+        SetFindRivalSound(false);
+    }
+
+    public void OnEnteredRoom_GK(GK_RTM_MatchStartedResult result)
+    {
+        if (result.IsSucceeded)
+        {
+            roomStatusLabel.text = StringDatabase.GetString("SYSTEM_MSG_FindingRival");
+        }
+        else
+        {
+            PopupDialogController.Create(
+            StringDatabase.GetString("SYSTEM_MSG_Error"),
+            StringDatabase.GetString("SYSTEM_MSG_CanNotStartTheBattle"),
+            PopupType.MB_OK,
+            gameObject,
+            "OnLeaveRoom",
+            "OnCancel",
+            string.Empty,
+            false,
+            string.Empty);
+        }
+    }
+
+    public void OnLeavedRoom_GK()
+    {
+        isReadyStart = false;
+
+        PopupDialogController.Create(
+        StringDatabase.GetString("SYSTEM_MSG_Error"),
+        StringDatabase.GetString("SYSTEM_MSG_BattleRoomOut"),
+        PopupType.MB_OK,
+        null,
+        "OnLeaveRoom",
+        "OnCancel",
+        string.Empty,
+        false,
+        string.Empty);
+
+        waitRoomContainer.SetActive(false);
+        SetFindRivalSound(false);
+
+    }
+
+    public void OnDisconnected()
+    {
+        PopupDialogController.Create(
+        StringDatabase.GetString("SYSTEM_MSG_Error"),
+        StringDatabase.GetString("SYSTEM_MSG_DisconnectedServer"),
+        PopupType.MB_OK,
+        gameObject,
+        "OnLeaveRoom",
+        "OnCancel",
+        string.Empty,
+        false,
+        string.Empty);
+    }
+
+    public void OnDisconnectedRival()
+    {
+        PopupDialogController.Create(
+        StringDatabase.GetString("SYSTEM_MSG_Error"),
+        StringDatabase.GetString("SYSTEM_MSG_DisconnectedRivalBattleAgain"),
+        PopupType.MB_OK,
+        gameObject,
+        "OnLeaveRoom",
+        "OnCancel",
+        string.Empty,
+        false,
+        string.Empty);
+    }
+
+    public void OnConnectedRival()
+    {
+    }
+
+    public void OnChargeButton()
+    {
+        MainLobbyController._instance.chargeShopContainer.SetShopData(ShopData.ChargeType._Gold, MainLobbyController._instance.gameObject, "UpdateUserInfo", false);
+    }
+
+    void AIPlay()
+    {
+        NetworkManager.Instance.LeaveRoom();
+
+        isReadyStart = false;
+
+        isMatched = true;
+
+        WaitingAITimer = 0;
+
+        leaveRoomButton.SetActive(false);
+        player2_waitObjects.SetActive(false);
+        player2_RollingSprite.SetActive(false);
+
+        SetFindRivalSound(false);
+
+        Common.rivalUserInfo = new UserInfo();
+        if (GameManager.Instance.gamePlayMode == GamePlayMode.Multi_1)
+        {
+            Common.rivalUserInfo.currentBulletIndex = Random.Range(0, 3);
+            Common.rivalUserInfo.currentRiffleIndex = 0;
+            Common.rivalUserInfo.currentArmIndex = 0;
+            Common.rivalUserInfo.currentScopeIndex = 0;
+        }
+        else
+        {
+            Common.rivalUserInfo.currentBulletIndex = Random.Range(0, 5);
+            Common.rivalUserInfo.currentRiffleIndex = Random.Range(0, 5);
+            Common.rivalUserInfo.currentArmIndex = Random.Range(0, 1);
+            Common.rivalUserInfo.currentScopeIndex = Random.Range(0, 5);
+        }
+        Common.rivalUserInfo.countryCode = MultiAIManager.Instance.GetAIPlaterCountryCode();
+
+        NetworkManager.Instance.rivalCountryCode = Common.rivalUserInfo.countryCode;
+
+        NetworkManager.Instance.turnCount = 0f;
+        NetworkManager.Instance.setTurn = 0;
+        MultiAIManager.Instance.mybeforScore = 0;
+        NetworkManager.Instance.isConnected = false;
+        NetworkManager.Instance.isRivalLoadingComplete = true;
+        NetworkManager.Instance.isMyTurn = true;
+        NetworkManager.Instance.isFirstPlayer = true;
+        NetworkManager.Instance.myPlayer = new GP_Participant(string.Empty, string.Empty, "6", string.Empty, string.Empty, GooglePlayManager.Instance.player.name);
+        NetworkManager.Instance.myPlayer.BigPhoto = player1_Icon.mainTexture as Texture2D;
+        NetworkManager.Instance.rivalPlayer = new GP_Participant(string.Empty, string.Empty, "6", string.Empty, string.Empty, MultiAIManager.Instance.GetAIPlaterName());
+        NetworkManager.Instance.rivalPlayer.BigPhoto = MultiAIManager.Instance.GetAIPlaterIcon();
+
+
+        for (int i = 0; i < 3; ++i)
+        {
+            NetworkManager.Instance.turnWinInfo[i] = -1;
+        }
+        player2_NameLabel.text = NetworkManager.Instance.rivalPlayer.DisplayName;
+        player2_Icon.mainTexture = NetworkManager.Instance.rivalPlayer.BigPhoto;
+        player2_flag.gameObject.SetActive(true);
+        player2_flag.spriteName = CountryCodeDatabase.GetNationalFlagName(Common.rivalUserInfo.countryCode);
+
+        SoundManager.Instance.PlaySFX("sys_coin", 0f, false);
+        coinEffect.SetActive(true);
+        StartCoroutine(prizeLabel.gameObject.GetComponent<IncreaseCountLabel>().StartCounter(
+            Common.multiPrize[int.Parse(selectedMultiModeObject.name)],
+             1f,
+             gameObject,
+             "StartAIPlay"
+    ));
+    }
+
+    public IEnumerator StartAIPlay()
+    {
+        yield return new WaitForSeconds(2f);
+        MainLobbyController._instance.OnStartMultiGame(GameManager.Instance.gamePlayMode);
+    }
+
+    public void OnOfflineBattle()
+    {
+        GameManager.Instance.multiWinPrice = 0;
+        GameManager.Instance.multiStartNeedPrice = 0;
+        Common.rivalUserInfo = new UserInfo();
+
+        GameManager.Instance.gamePlayMode = GamePlayMode.OfflineBattle;
+
+        Common.rivalUserInfo = new UserInfo();
+        Common.rivalUserInfo = Common.mainUserInfo;
+        NetworkManager.Instance.turnCount = 0f;
+        NetworkManager.Instance.setTurn = 0;
+        NetworkManager.Instance.isConnected = false;
+        NetworkManager.Instance.isRivalLoadingComplete = true;
+        NetworkManager.Instance.isMyTurn = true;
+        NetworkManager.Instance.isFirstPlayer = true;
+        NetworkManager.Instance.myPlayer = new GP_Participant(string.Empty, string.Empty, "6", string.Empty, string.Empty, "PLAYER1");
+        NetworkManager.Instance.myPlayer.BigPhoto = null;
+        NetworkManager.Instance.rivalPlayer = new GP_Participant(string.Empty, string.Empty, "6", string.Empty, string.Empty, "PLAYER2");
+        NetworkManager.Instance.rivalPlayer.BigPhoto = null;
+
+        for (int i = 0; i < 3; ++i)
+        {
+            NetworkManager.Instance.turnWinInfo[i] = -1;
+        }
+
+        MainLobbyController._instance.StartOfflineBattle();
+
+    }
+}
