@@ -148,6 +148,7 @@ public class InGameManager : MonoBehaviour
 
 	void Awake()
 	{
+		Common.InGmaeManager = this;
 		// 아이폰X 의 경우 좌우측 네비게이션? 을 제거후 다시 그린다
 		if (PlatformToolsManager.Instance.isiPhoneXDevice == true)
         {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using CodeStage.AntiCheat.ObscuredTypes;
-using UnityEngine.UI;
 using Assets.Scripts.Util;
 
 [System.Serializable]

@@ -60,7 +60,7 @@ public class FacebookManager : UnityEngine.MonoBehaviour
 		    }
 	    }
 
-	    public void LogAppEvent(string type, string name, string desc, bool Success)
+	    public void LogAppEvent(string type, string name, string desc = "", bool Success = true)
 	    {
 		    Dictionary<string, object> parameters = new Dictionary<string, object>();
 		    parameters["fb_content_id"] = name;

@@ -3,10 +3,6 @@ using UnityEngine.SceneManagement;
 using System.Collections;
 using System.Collections.Generic;
 using LitJson;
-using SmartLocalization;
-using UnitySubChan;
-using UnitySubChan.Col2All;
-using Prime31;
 
 [RequireComponent(typeof(MMT.MobileMovieTexture))]
 public class IntroLoading : MonoBehaviour {

@@ -1,0 +1,143 @@
+// Stand-in for Unity's engine (UnityEngine): Application, Debug, Time, Screen, QualitySettings and their enums.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+	public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
+	public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
+	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+	public enum SystemLanguage
+	{
+		Afrikaans = 0, Arabic = 1, Basque = 2, Belarusian = 3, Bulgarian = 4, Catalan = 5, Chinese = 6, Czech = 7, Danish = 8, Dutch = 9,
+		English = 10, Estonian = 11, Faroese = 12, Finnish = 13, French = 14, German = 15, Greek = 16, Hebrew = 17, Icelandic = 19,
+		Indonesian = 20, Italian = 21, Japanese = 22, Korean = 23, Latvian = 24, Lithuanian = 25, Norwegian = 26, Polish = 27,
+		Portuguese = 28, Romanian = 29, Russian = 30, SerboCroatian = 31, Slovak = 32, Slovenian = 33, Spanish = 34, Swedish = 35,
+		Thai = 36, Turkish = 37, Ukrainian = 38, Vietnamese = 39, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42, Hungarian = 18
+	}
+
+	public static class Application
+	{
+		// the folder GAME_DATA_DIR names, default GameData beside the program
+		public static string persistentDataPath
+		{
+			get
+			{
+				string dir = Environment.GetEnvironmentVariable("GAME_DATA_DIR");
+				if (string.IsNullOrEmpty(dir)) dir = Path.Combine(AppContext.BaseDirectory, "GameData");
+				Directory.CreateDirectory(dir);
+				return dir;
+			}
+		}
+		public static string dataPath => AppContext.BaseDirectory;
+		public static void OpenURL(string url) => Console.WriteLine("OpenURL " + url);
+		public static void Quit() => Engine.quit = true;
+		public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
+		public static int targetFrameRate { get; set; } = -1;
+		public static string identifier => "com.velrovo.sniper";
+		public static string version => "1.0";
+		public static RuntimePlatform platform => RuntimePlatform.Android;
+		public static bool isMobilePlatform => true;
+		public static bool isEditor => false;
+
+		// from LANG, e.g. ko_KR.UTF-8 -> Korean; unset or C -> English
+		public static SystemLanguage systemLanguage
+		{
+			get
+			{
+				string lang = Environment.GetEnvironmentVariable("LANG") ?? "";
+				if (lang.Length < 2 || lang == "C" || lang.StartsWith("C.") || lang == "POSIX") return SystemLanguage.English;
+				string l = lang.Substring(0, 2).ToLowerInvariant();
+				switch (l)
+				{
+					case "en": return SystemLanguage.English;
+					case "ko": return SystemLanguage.Korean;
+					case "ja": return SystemLanguage.Japanese;
+					case "zh": return lang.Contains("TW") || lang.Contains("HK") || lang.Contains("Hant") ? SystemLanguage.ChineseTraditional : SystemLanguage.ChineseSimplified;
+					case "de": return SystemLanguage.German;
+					case "fr": return SystemLanguage.French;
+					case "es": return SystemLanguage.Spanish;
+					case "ru": return SystemLanguage.Russian;
+					case "pt": return SystemLanguage.Portuguese;
+					case "it": return SystemLanguage.Italian;
+					case "nl": return SystemLanguage.Dutch;
+					case "pl": return SystemLanguage.Polish;
+					case "tr": return SystemLanguage.Turkish;
+					case "th": return SystemLanguage.Thai;
+					case "vi": return SystemLanguage.Vietnamese;
+					case "id": return SystemLanguage.Indonesian;
+					case "ar": return SystemLanguage.Arabic;
+					case "sv": return SystemLanguage.Swedish;
+					case "uk": return SystemLanguage.Ukrainian;
+					default: return SystemLanguage.Unknown;
+				}
+			}
+		}
+	}
+
+	// standard error, so that standard output stays the game screen
+	public static class Debug
+	{
+		public static void Log(object message) => Console.Error.WriteLine(message);
+		public static void LogWarning(object message) => Console.Error.WriteLine("Warning: " + message);
+		public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
+		public static void LogException(Exception exception) => Console.Error.WriteLine("Exception: " + exception);
+		public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
+		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
+		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
+	}
+
+	// game time: the host's frame length, scaled by timeScale
+	public static class Time
+	{
+		public static float deltaTime { get; private set; }
+		public static float unscaledDeltaTime { get; private set; }
+		public static float time { get; private set; }
+		public static float unscaledTime { get; private set; }
+		public static float realtimeSinceStartup => unscaledTime;
+		public static float timeScale { get; set; } = 1f;
+		public static float fixedDeltaTime { get; set; } = 0.02f;
+		public static int frameCount { get; private set; }
+
+		internal static void Advance(float dt)
+		{
+			frameCount++;
+			unscaledDeltaTime = dt;
+			unscaledTime += dt;
+			deltaTime = dt * timeScale;
+			time += deltaTime;
+		}
+		internal static void Reset()
+		{
+			deltaTime = unscaledDeltaTime = time = unscaledTime = 0f;
+			timeScale = 1f;
+			frameCount = 0;
+		}
+	}
+
+	public static class Screen
+	{
+		public static int width { get; private set; } = 1280;
+		public static int height { get; private set; } = 720;
+		public static bool fullScreen { get; set; } = true;
+		public static int sleepTimeout { get; set; }
+		public static void SetResolution(int width, int height, bool fullscreen)
+		{
+			Screen.width = width;
+			Screen.height = height;
+			fullScreen = fullscreen;
+		}
+		internal static void Reset() { width = 1280; height = 720; }
+	}
+
+	public static class SleepTimeout
+	{
+		public const int NeverSleep = -1;
+		public const int SystemSetting = -2;
+	}
+
+	public static class QualitySettings
+	{
+		public static int vSyncCount { get; set; }
+	}
+}
