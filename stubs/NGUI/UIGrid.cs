@@ -53,8 +53,8 @@ public class UIGrid : MonoBehaviour
 		{
 			int line = maxPerLine > 0 ? i / maxPerLine : 0, cell = maxPerLine > 0 ? i % maxPerLine : i;
 			list[i].localPosition = arrangement == Arrangement.Horizontal
-				? new Vector3(cellWidth * cell, -cellHeight * line, 0f)
-				: new Vector3(cellWidth * line, -cellHeight * cell, 0f);
+				? new Vector3(cellWidth * cell, 0f - cellHeight * line, 0f)
+				: new Vector3(cellWidth * line, 0f - cellHeight * cell, 0f);
 		}
 	}
 }

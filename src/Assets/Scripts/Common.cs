@@ -36,7 +36,7 @@ public static class Common
 
 	// 플레이
 	public static float defaultZoomValue = 30f;
-	public static float maxZoomItemValue = 25f;
+	public static float maxZoomItemValue = 10f;
 	public static float defaultZoomUIMeter = 100f;
 	public static float windPowerAdjustValue = 0.01f;
 	public static float reloadDefaultSpeed = 1f;
