@@ -1,7 +1,12 @@
-// Lobby: the equipment view (Equipment tab).
+// Lobby: the equipment view (Equipment tab): the same view the game scene opens from its prefab.
 using UnityEngine;
 
 public static partial class Scenes
 {
-	static EquipmentViewContainer LobbyEquipment(GameObject ui, MainLobbyController main) => Add<EquipmentViewContainer>(ui, "EquipmentViewContainer", false);
+	static EquipmentViewContainer LobbyEquipment(GameObject ui, MainLobbyController main)
+	{
+		GameObject view = Object.Instantiate(Resources.Load<GameObject>("Prefabs/UI/EquipmentViewContainer"), ui.transform);
+		view.name = "EquipmentViewContainer";
+		return view.GetComponent<EquipmentViewContainer>();
+	}
 }

@@ -93,10 +93,12 @@ namespace UnityEngine
 				if (c is T t && !c.m_Destroyed) list.Add(t);
 			return list.ToArray();
 		}
+		// the object it is called on is searched even while inactive (the game's popups read a hidden button's label so)
 		public T GetComponentInChildren<T>(bool includeInactive = false)
 		{
-			T[] all = GetComponentsInChildren<T>(includeInactive);
-			return all.Length > 0 ? all[0] : default;
+			List<T> list = new List<T>();
+			Collect(this, list, includeInactive);
+			return list.Count > 0 ? list[0] : default;
 		}
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
 		{

@@ -16,8 +16,9 @@ public class VelrovoGoogleIAB : MonoBehaviour
 	public const int BILLING_RESPONSE_RESULT_BILLING_UNAVAILABLE = 3;
 	public const int IABHELPER_USER_CANCELLED = -1005;
 
-	// 테스트 전용: 다음 결제 한 번을 성공으로 끝낸다
+	// 테스트 전용: 다음 결제 한 번을 성공으로 끝낸다 / 다음 복구에서 찾을 끝나지 않은 구매
 	public static bool testNextPurchaseSucceeds;
+	public static string testUnfinishedPurchase;
 
 	static VelrovoGoogleIAB _instance;
 
@@ -82,9 +83,12 @@ public class VelrovoGoogleIAB : MonoBehaviour
 		}
 	}
 
-	// 복구할 구매가 없다: 빈 item code
+	// 복구할 구매가 없다: 빈 item code (테스트가 남긴 구매만 찾는다)
 	public void CheckRecoveryPurchase()
 	{
-		OnRecoveryPurchaseStart?.Invoke(string.Empty);
+		string sku = testUnfinishedPurchase ?? string.Empty;
+		testUnfinishedPurchase = null;
+		OnRecoveryPurchaseStart?.Invoke(sku);
+		if (sku.Length > 0) OnPurchaseFinished?.Invoke(sku);
 	}
 }

@@ -9,7 +9,7 @@ public static class Common
 	public const int maxItemCount = 30;        // 총/스코프/총알/암/패키지 종류 최대 수
 	public const int maxSingleModeCount = 10;
 
-	public static UserInfo mainUserInfo;
+	public static UserInfo mainUserInfo = new UserInfo(); // 인트로의 MoreGameManager 가 유저를 읽기 전에 countryCode 를 본다
 	public static UserInfo rivalUserInfo;
 	public static InGameManager InGmaeManager;   // 게임 중인 InGameManager (Awake 에서 등록)
 	public static StageData nowStageData;

@@ -40,6 +40,12 @@ public class ChargeItemContainer : MonoBehaviour
 
 	void OnBuy()
 	{
+		// 다이아가 모자라면 골드를 살 수 없다
+		if (shopData.type == ShopData.ChargeType._Gold && Common.mainUserInfo.cash < shopData.price)
+		{
+			PopupDialogController.Create(StringDatabase.GetString("UI_DialogTitleMessage"), StringDatabase.GetString("UI_NotEnoughCashDesc"), PopupType.MB_OK);
+			return;
+		}
 		eventListener.SendMessage(eventFunction, shopData);
 	}
 }

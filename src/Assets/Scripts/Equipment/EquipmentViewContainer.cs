@@ -287,14 +287,12 @@ public class EquipmentViewContainer : MonoBehaviour {
 						rifleBuyButton.transform.Find("ItemValueLabel/Icon").GetComponent<UISprite>().spriteName = "cash";
 						buyItemGold = 0;
 						buyItemCash = itemData.dia;
-						rifleBuyButton.isEnabled = true;
 					} else {
 						rifleBuyButton.transform.Find("ItemValueLabel").gameObject.SetActive (true);
 						rifleBuyButton.transform.Find("ItemValueLabel").GetComponent<UILabel>().text = itemData.gold.ToString("#,###");
 						rifleBuyButton.transform.Find("ItemValueLabel/Icon").GetComponent<UISprite>().spriteName = "coin";
 						buyItemGold = itemData.gold;
 						buyItemCash = 0;
-						rifleBuyButton.isEnabled = true;
 					}
 				}
 			}
@@ -424,6 +422,7 @@ public class EquipmentViewContainer : MonoBehaviour {
 			}
 		} else {
 			defaultBuyButton.gameObject.SetActive (true);
+			defaultBuyButton.isEnabled = true;
 			defaultUseButton.gameObject.SetActive (false);
 			if (itemData.isPackageItem) {
 				defaultBuyButton.transform.Find("PackageLabel").gameObject.SetActive (true);
@@ -444,14 +443,12 @@ public class EquipmentViewContainer : MonoBehaviour {
 					defaultBuyButton.transform.Find("ItemValueLabel/Icon").GetComponent<UISprite>().spriteName = "cash";
 					buyItemGold = 0;
 					buyItemCash = itemData.dia;
-					defaultBuyButton.isEnabled = true;
 				} else {
 					defaultBuyButton.transform.Find("ItemValueLabel").gameObject.SetActive (true);
 					defaultBuyButton.transform.Find("ItemValueLabel").GetComponent<UILabel>().text = itemData.gold.ToString("#,###");
 					defaultBuyButton.transform.Find("ItemValueLabel/Icon").GetComponent<UISprite>().spriteName = "coin";
 					buyItemGold = itemData.gold;
 					buyItemCash = 0;
-					defaultBuyButton.isEnabled = true;
 				}
 			}
 		}
