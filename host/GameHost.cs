@@ -76,7 +76,19 @@ public static class GameHost
 		if (go.activeInHierarchy) go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 	}
 
-	public static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+	public static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + Segment(t);
+
+	// a name that several siblings share gets its place among them: Item(Clone)#0, Item(Clone)#1...
+	static string Segment(Transform t)
+	{
+		int same = 0, place = 0;
+		foreach (Transform s in t.parent)
+		{
+			if (s == t) place = same;
+			if (s.name == t.name) same++;
+		}
+		return same > 1 ? t.name + "#" + place : t.name;
+	}
 
 	/// <summary>The active object whose path ends with PATH; the newest one where several match (popups lie on top).</summary>
 	public static GameObject FindActive(string path)

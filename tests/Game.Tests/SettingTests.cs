@@ -55,7 +55,8 @@ public class SettingTests : IDisposable
 		Transform[] list = GameHost.FindActive("LanguageTypeSelect/ScrollView/Grid").GetComponent<UIGrid>().GetChildList().ToArray();
 		Assert.Equal((int)LanguageType.Size, list.Length);
 		Assert.False(list[0].GetComponent<UIButton>().isEnabled); // English, the current one
-		GameHost.Click(list.First(b => b.Find("Label").GetComponent<UILabel>().text == "한국어").gameObject);
+		Assert.Equal("한국어", list[1].Find("Label").GetComponent<UILabel>().text);
+		Play.Do("click Grid/LanguageTypeSelectButton(Clone)#1");
 		Assert.Equal("Change the language? The game will restart.", Play.Label("PopupDialogController(Clone)/ContextLabel").text);
 		Play.Do("click ConfirmButton");
 		for (int i = 0; i < 40 && MainLobbyController._instance == null; i++) GameHost.Frames(0.5f);

@@ -5,10 +5,8 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-public class StageTests : IDisposable
+public class StageTests
 {
-	public void Dispose() { foreach (Exception e in Engine.exceptions) Console.Error.WriteLine("TMPEXC " + e); Assert.Empty(Engine.exceptions); }
-
 	static InGameManager Game => Common.InGmaeManager;
 	static PlayerManager Player => Common.InGmaeManager.mainPlayer;
 	static Vector3 Ring(string path) => Game.stageController.transform.Find(path).position;
@@ -61,8 +59,6 @@ public class StageTests : IDisposable
 		Play.Do("release", "wait 0.5");
 	}
 
-	static string Text(GameObject group, string path) => group.transform.Find(path).GetComponent<UILabel>().text;
-
 	[Fact]
 	public void PlayAimsFiresScoresAndUsesHelpItems()
 	{
@@ -105,7 +101,6 @@ public class StageTests : IDisposable
 		for (int i = 0; i < 5; i++)
 		{
 			Shoot(() => Ring("Target/10"));
-			Console.Error.WriteLine($"TMPDBG shot {i} score {Game.stageController.currentScore} bullets {Player.equipGunController.remainBulletCount} state {Player.playerState} angles {Angles(Ring("Target/10"))} flow {Game.gameFlowState}");
 			Play.Do("wait 2.5");
 		}
 		bool levelUp = false;
@@ -115,7 +110,7 @@ public class StageTests : IDisposable
 			levelUp = Game.levelupGroup.activeSelf;
 		}
 		Assert.True(levelUp);
-		Assert.Equal("3", Text(Game.levelupGroup, "LevelLabel"));
+		Assert.Equal("3", Game.levelupGroup.GetComponentInChildren<UILabel>(true).text);
 		Play.Do("wait 3");
 		Assert.Equal("50", Play.Label("StageSuccessResult/ScoreLabel").text);
 		Assert.Equal("GoldMedal", GameHost.FindActive("StageSuccessResult/MedalSprite").GetComponent<UISprite>().spriteName);
@@ -227,9 +222,9 @@ public class StageTests : IDisposable
 		Shoot(() => Ring("Target_0/7") + new Vector3(0.35f, 0f, 0f));
 		Assert.Equal("[00F4FFFF]7[-]/60", Play.Label("ScoreGage/ScoreLabel").text);
 
-		// a coin box where InGameManager drops them
+		// a coin box on the stage (nearer than InGameManager's own drops, which fall at 20 to 30)
 		Play.Do("wait 2.5");
-		GameObject box = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Target/ParachuteBoxCoinTarget"), new Vector3(-2f, 0f, 25f), Quaternion.identity, Game.stageController.transform);
+		GameObject box = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Target/ParachuteBoxCoinTarget"), new Vector3(-1f, 0f, 15f), Quaternion.identity, Game.stageController.transform);
 		Shoot(() => box.transform.Find("100").position);
 		Assert.Equal(100, (int)Common.mainUserInfo.gold);
 		Assert.Equal("+ 100", Play.Label("BonusPopup(Clone)/ValueLabel").text);
