@@ -167,6 +167,7 @@ public static partial class Scenes
 		Label(game.startGroup, "Text");
 		Label(game.startGroup, "TextBG");
 		game.readyLabel = Label(ui, "ReadyLabel", "READY").gameObject;
+		game.readyLabel.AddComponent<AudoDelayDeactive>().delayTime = 1.7f; // until GO
 		game.readyLabel.SetActive(false);
 		game.goLabel = Label(ui, "GoLabel", "GO").gameObject;
 		game.goLabel.AddComponent<AudoDelayDeactive>();

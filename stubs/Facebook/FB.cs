@@ -12,6 +12,8 @@ namespace Facebook.Unity
 	{
 		// 기록된 이벤트 이름 (테스트에서 읽음)
 		public static List<string> loggedEvents = new List<string>();
+		// 그 이벤트의 파라미터 (loggedEvents 와 같은 차례)
+		public static List<Dictionary<string, object>> loggedParameters = new List<Dictionary<string, object>>();
 
 		public static bool IsInitialized { get; private set; }
 
@@ -29,12 +31,14 @@ namespace Facebook.Unity
 		public static void LogAppEvent(string logEvent, float? valueToSum = null, Dictionary<string, object> parameters = null)
 		{
 			loggedEvents.Add(logEvent);
+			loggedParameters.Add(parameters);
 			Debug.Log("FB.LogAppEvent " + logEvent + " " + valueToSum + " " + Describe(parameters));
 		}
 
 		public static void LogPurchase(float logPurchase, string currency = null, Dictionary<string, object> parameters = null)
 		{
 			loggedEvents.Add("fb_mobile_purchase");
+			loggedParameters.Add(parameters);
 			Debug.Log("FB.LogPurchase " + logPurchase + " " + currency + " " + Describe(parameters));
 		}
 

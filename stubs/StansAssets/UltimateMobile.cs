@@ -15,8 +15,8 @@ public class UM_GameServiceManager : Singleton<UM_GameServiceManager>
 	public static event Action OnPlayerDisconnected;
 	public static event Action<UM_Result> ActionAchievementsInfoLoaded;
 
-	// 보관만 하는 업적과 리더보드 점수 (테스트에서 읽음)
-	public HashSet<string> unlockedAchievements = new HashSet<string>();
+	// 보관만 하는 업적 (보낸 차례대로, 같은 것을 또 보내면 또 남는다)과 리더보드 점수 (테스트에서 읽음)
+	public List<string> unlockedAchievements = new List<string>();
 	public Dictionary<string, long> scores = new Dictionary<string, long>();
 
 	public UM_ConnectionState ConnectionSate { get; private set; } = UM_ConnectionState.DISCONNECTED;

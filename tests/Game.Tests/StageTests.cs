@@ -9,11 +9,11 @@ public class StageTests
 {
 	static InGameManager Game => Common.InGmaeManager;
 	static PlayerManager Player => Common.InGmaeManager.mainPlayer;
-	static Vector3 Ring(string path) => Game.stageController.transform.Find(path).position;
-	static Vector3 Above(string path) => Ring(path) + new Vector3(0f, 1.5f, 0f);
+	internal static Vector3 Ring(string path) => Game.stageController.transform.Find(path).position;
+	internal static Vector3 Above(string path) => Ring(path) + new Vector3(0f, 1.5f, 0f);
 
 	// the lobby with the player's saved progress, then the stage as the stage popup's start button enters it
-	static void Enter(int stage, Action<UserInfo> setup = null)
+	internal static void Enter(int stage, Action<UserInfo> setup = null)
 	{
 		Play.ToLobby();
 		setup?.Invoke(Common.mainUserInfo);
@@ -23,7 +23,7 @@ public class StageTests
 	}
 
 	// a finger on the lower half until the rifle is up and the scope in
-	static void Touch()
+	internal static void Touch()
 	{
 		Play.Do("touch 640 300");
 		for (int i = 0; i < 50 && Player.playerState != PlayerActionState.FireReady; i++) Play.Do("wait 0.1");
@@ -31,7 +31,7 @@ public class StageTests
 
 	// the finger's offset from where it touched turns the rifle (PlayerManager: per frame offset * 10 / screen / 2 * dt degrees);
 	// a moving point is led by its move over the last drag
-	static void Aim(Func<Vector3> point)
+	internal static void Aim(Func<Vector3> point)
 	{
 		Vector3 last = point();
 		for (int i = 0; i < 100; i++)
@@ -52,7 +52,7 @@ public class StageTests
 	}
 
 	// touch, aim, release, and the bullet's flight
-	static void Shoot(Func<Vector3> point)
+	internal static void Shoot(Func<Vector3> point)
 	{
 		Touch();
 		Aim(point);

@@ -51,7 +51,7 @@ public class StageControllerBase : MonoBehaviour
 		}
 	}
 
-	// 총알이 다 떨어졌거나, 타겟이 없거나, 강제 종료면 점수(score0 이 합격선)로 성공/실패를 정한다
+	// 총알이 다 떨어졌거나, 시간이 다 됐거나, 타겟이 없거나, 강제 종료면 점수(score0 이 합격선)로 성공/실패를 정한다
 	public virtual bool CheckEndGame(bool isForceEnd = false)
 	{
 		if (stageEndState != StageEndState.NotYet)
@@ -59,7 +59,7 @@ public class StageControllerBase : MonoBehaviour
 			return true;
 		}
 
-		if (!isForceEnd && 0 < Common.InGmaeManager.mainPlayer.equipGunController.remainBulletCount && !(isCheckNoTarget && IsNoTarget()))
+		if (!isForceEnd && !isTimeOut && 0 < Common.InGmaeManager.mainPlayer.equipGunController.remainBulletCount && !(isCheckNoTarget && IsNoTarget()))
 		{
 			return false;
 		}

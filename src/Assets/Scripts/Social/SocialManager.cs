@@ -286,13 +286,13 @@ public class SocialManager : MonoBehaviour
 
         switch(gamePlayMode)
         {
-            case GamePlayMode.Story_Mode:
+            case GamePlayMode.Single_Stage:
                 Singleton<UM_GameServiceManager>.Instance.SubmitScore("leaderboard_most_level_points", Common.mainUserInfo.expValue);
                 break;
             case GamePlayMode.Single_Mode:
                 Singleton<UM_GameServiceManager>.Instance.SubmitScore("leaderboard_highest_score_in_the_time_race", Common.mainUserInfo.GetTotalSingleModeScore());
                 break;
-            case GamePlayMode.Multi_TeamDeathMatch:
+            case GamePlayMode.Multi_1:
             case GamePlayMode.Multi_Survival:
             case GamePlayMode.Multi_Trophy_Mode:
             case GamePlayMode.Multi_Eliminate:
