@@ -40,29 +40,11 @@ public class BattleTests : IDisposable
 		Assert.True(done());
 	}
 
-	// the player whose turn it is: a finger down until the rifle is up, aimed at the point (the finger's offset turns
-	// the rifle, PlayerManager: offset * 10 / screen / 2 * dt degrees a frame; a moving point is led), released
+	// the player whose turn it is aims at the point and fires (StageTests' aiming)
 	static void Shoot(PlayerManager player, Func<Vector3> point)
 	{
 		WaitFor(() => player.isPlayerControl, 30);
-		Play.Do("touch 640 300");
-		WaitFor(() => player.playerState == PlayerActionState.FireReady, 5);
-		Vector3 last = point();
-		for (int i = 0; i < 100 && Angles(player, point()).magnitude >= 0.05f; i++)
-		{
-			Vector3 now = point();
-			Vector2 turn = Angles(player, now + (now - last));
-			last = now;
-			Play.Do(string.Format(CultureInfo.InvariantCulture, "drag {0:0} {1:0}", 640 + Math.Clamp(turn.x * 3000, -600, 600), 300 + Math.Clamp(turn.y * 1700, -300, 400)));
-		}
-		Play.Do("release", "wait 0.5");
-	}
-
-	// the point's angles right and up from where the player's rifle points, in degrees
-	static Vector2 Angles(PlayerManager player, Vector3 point)
-	{
-		Vector3 to = Quaternion.Inverse(player.transform.rotation) * (point - player.shootPosition.position);
-		return new Vector2((float)(Math.Atan2(to.x, to.z) * 180 / Math.PI), (float)(Math.Atan2(to.y, to.z) * 180 / Math.PI));
+		StageTests.Shoot(point, player);
 	}
 
 	[Fact]

@@ -23,39 +23,41 @@ public class StageTests
 	}
 
 	// a finger on the lower half until the rifle is up and the scope in
-	internal static void Touch()
+	internal static void Touch(PlayerManager player = null)
 	{
+		player ??= Player;
 		Play.Do("touch 640 300");
-		for (int i = 0; i < 50 && Player.playerState != PlayerActionState.FireReady; i++) Play.Do("wait 0.1");
+		for (int i = 0; i < 50 && player.playerState != PlayerActionState.FireReady; i++) Play.Do("wait 0.1");
 	}
 
 	// the finger's offset from where it touched turns the rifle (PlayerManager: per frame offset * 10 / screen / 2 * dt degrees);
 	// a moving point is led by its move over the last drag
-	internal static void Aim(Func<Vector3> point)
+	internal static void Aim(Func<Vector3> point, PlayerManager player = null)
 	{
+		player ??= Player;
 		Vector3 last = point();
 		for (int i = 0; i < 100; i++)
 		{
 			Vector3 now = point();
-			if (Angles(now).magnitude < 0.05f) return;
-			Vector2 turn = Angles(now + (now - last));
+			if (Angles(player, now).magnitude < 0.05f) return;
+			Vector2 turn = Angles(player, now + (now - last));
 			last = now;
 			Play.Do(string.Format(CultureInfo.InvariantCulture, "drag {0:0} {1:0}", 640 + Math.Clamp(turn.x * 3000, -600, 600), 300 + Math.Clamp(turn.y * 1700, -300, 400)));
 		}
 	}
 
 	// the point's angles right and up from where the rifle points, in degrees
-	static Vector2 Angles(Vector3 point)
+	static Vector2 Angles(PlayerManager player, Vector3 point)
 	{
-		Vector3 to = Quaternion.Inverse(Player.transform.rotation) * (point - Player.shootPosition.position);
+		Vector3 to = Quaternion.Inverse(player.transform.rotation) * (point - player.shootPosition.position);
 		return new Vector2((float)(Math.Atan2(to.x, to.z) * 180 / Math.PI), (float)(Math.Atan2(to.y, to.z) * 180 / Math.PI));
 	}
 
 	// touch, aim, release, and the bullet's flight
-	internal static void Shoot(Func<Vector3> point)
+	internal static void Shoot(Func<Vector3> point, PlayerManager player = null)
 	{
-		Touch();
-		Aim(point);
+		Touch(player);
+		Aim(point, player);
 		Play.Do("release", "wait 0.5");
 	}
 
