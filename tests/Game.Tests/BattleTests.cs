@@ -97,7 +97,7 @@ public class BattleTests : IDisposable
 		}
 		Assert.Equal(new[] { "0:18", "24:19", "24:24" }, sets);
 		// the draw: one shot each at the 12, the nearer to its centre wins
-		Assert.Equal("0.33CM", Play.Label("Player1Info/ShootOffLabel").text);
+		Assert.Equal("0.25CM", Play.Label("Player1Info/ShootOffLabel").text);
 		Assert.Equal("0.7CM", Play.Label("Player2Info/ShootOffLabel").text);
 		Assert.Equal("WIN", Play.Label("MultiResult/ResultLabel").text);
 		Assert.Equal(new[] { "LOSE", "WIN", "DRAW" }, Array.ConvertAll(Game.multiResultContainer.GetComponent<MultiResultController>().setResultLabels, l => l.text));

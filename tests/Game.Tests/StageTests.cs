@@ -35,15 +35,22 @@ public class StageTests
 	internal static void Aim(Func<Vector3> point, PlayerManager player = null)
 	{
 		player ??= Player;
-		Vector3 last = point();
+		Vector3 last = Upwind(player, point());
 		for (int i = 0; i < 100; i++)
 		{
-			Vector3 now = point();
+			Vector3 now = Upwind(player, point());
 			if (Angles(player, now).magnitude < 0.05f) return;
 			Vector2 turn = Angles(player, now + (now - last));
 			last = now;
 			Play.Do(string.Format(CultureInfo.InvariantCulture, "drag {0:0} {1:0}", 640 + Math.Clamp(turn.x * 3000, -600, 600), 300 + Math.Clamp(turn.y * 1700, -300, 400)));
 		}
+	}
+
+	// where to aim so that the wind (GunBaseController, BulletController) carries the bullet onto the point
+	static Vector3 Upwind(PlayerManager player, Vector3 point)
+	{
+		Vector3 wind = Game.windVector * 2f * (1f - player.userInfo.GetDecreaseWindPower()) * Common.windPowerAdjustValue;
+		return point - wind * (Vector3.Distance(player.shootPosition.position, point) / (Common.defaultFlyBulletSpeed * (1f + player.userInfo.GetAddBulletSpeed())));
 	}
 
 	// the point's angles right and up from where the rifle points, in degrees

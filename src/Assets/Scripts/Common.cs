@@ -38,7 +38,7 @@ public static class Common
 	public static float defaultZoomValue = 30f;
 	public static float maxZoomItemValue = 10f;
 	public static float defaultZoomUIMeter = 100f;
-	public static float windPowerAdjustValue = 0.01f;
+	public static float windPowerAdjustValue = 0.3f;
 	public static float reloadDefaultSpeed = 1f;
 	public static float defaultFlyBulletSpeed = 200f;
 	public static float contiComboLimitTime = 5f;
