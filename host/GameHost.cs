@@ -50,6 +50,9 @@ public static class GameHost
 			case "click":
 				GameObject target = FindActive(string.Join(" ", words.Skip(1)));
 				if (target == null) return "no such object: " + string.Join(" ", words.Skip(1)) + "\n";
+				// an open dialog lies over the screen: NGUI's touch reaches nothing below it
+				PopupDialogController[] popups = UnityEngine.Object.FindObjectsOfType<PopupDialogController>();
+				if (popups.Length > 0 && !target.transform.IsChildOf(popups[popups.Length - 1].transform)) return "under the dialog: " + PathOf(target.transform) + "\n";
 				Click(target);
 				Settle();
 				return "";

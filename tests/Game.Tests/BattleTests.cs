@@ -103,7 +103,7 @@ public class BattleTests : IDisposable
 		Assert.Equal(new[] { "LOSE", "WIN", "DRAW" }, Array.ConvertAll(Game.multiResultContainer.GetComponent<MultiResultController>().setResultLabels, l => l.text));
 		Assert.Equal("180", Play.Label("MultiResult/PrizeLabel").text);
 		Assert.Equal(1080, (int)Common.mainUserInfo.gold);
-		Play.Do("click MultiResult/CloseButton", "wait 2");
+		Play.Do("click ConfirmButton", "click MultiResult/CloseButton", "wait 2"); // the cloud save's notice first
 		Assert.Equal(SelectedLobbyType.Multi, MainLobbyController._instance.selectedLobbyType);
 		Assert.True(MainLobbyController._instance.multiViewContainer.gameObject.activeSelf);
 	}

@@ -39,9 +39,9 @@ public class EquipmentTests
 	public void BuyingTakesThePriceAndMarksTheItemOwned()
 	{
 		EquipmentViewContainer view = Open(2, 5000);
-		Play.Do("click ItemIconGrid/2");
-		Assert.False(view.rifleBuyButton.isEnabled); // LV.4
-		Play.Do("click ItemIconGrid/1", "click RifleBuyButton");
+		Play.Do("click Premium", "click ItemIconGrid/3");
+		Assert.False(view.rifleBuyButton.isEnabled); // LV.6
+		Play.Do("click Standard", "click ItemIconGrid/2", "click ItemIconGrid/1", "click RifleBuyButton");
 		Assert.Equal("Buy Hunter?", Play.Label("PopupDialogController(Clone)/ContextLabel").text);
 		Play.Do("click ConfirmButton", "click ConfirmButton");
 		Assert.Equal(3500, (int)Common.mainUserInfo.gold);
@@ -49,8 +49,7 @@ public class EquipmentTests
 		Assert.Equal("3,500", MainLobbyController._instance.goldLabel.text);
 		Assert.True(Icon("1").ownedLabel.gameObject.activeSelf);
 		Assert.True(view.rifleUseButton.gameObject.activeSelf);
-		// data.json has no package item: one made so here opens the package shop
-		GameDataBase.GetInstance().GetRifleData(2).isPackageItem = true;
+		// a package item opens the package shop
 		Play.Do("click PackageShopContainer/CloseButton", "click Standard", "click ItemIconGrid/2");
 		Assert.False(MainLobbyController._instance.packageShopContainer.gameObject.activeSelf);
 		Play.Do("click RifleBuyButton");

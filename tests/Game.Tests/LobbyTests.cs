@@ -92,7 +92,7 @@ public class LobbyTests
 		Assert.Equal(GameDataBase.GetInstance().zoomItemInit + 1, (int)Common.mainUserInfo.zoomItemCount);
 		Common.mainUserInfo.dailyRewardItemContCount = 7;
 		Common.mainUserInfo.dailyRewardItemDate = DateTime.Now.AddDays(-1);
-		Play.Do("click DailyRewardButton");
+		Play.Do("click ConfirmButton", "click DailyRewardButton");
 		Assert.True(Active("Day_1/TodayLine/OkButton"));
 	}
 

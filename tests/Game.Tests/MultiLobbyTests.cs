@@ -54,7 +54,7 @@ public class MultiLobbyTests : IDisposable
 		Assert.Equal("Players with 20,000 gold or more can't enter this battle.", Popup);
 		Common.mainUserInfo.SetUserGold(-Common.multiEasyLimitCoin, "test");
 		Play.Do("click ConfirmButton", "click LobbyMultiViewContainer/0");
-		Assert.Equal("The entry fee is 100 gold. Start the battle?", Popup);
+		Assert.Equal("The entry fee is 100 gold: not enough. Go to the shop?", Popup);
 		Assert.False(multi.waitRoomContainer.activeSelf);
 		Play.Do("click ConfirmButton");
 		Assert.True(MainLobbyController._instance.chargeShopContainer.gameObject.activeSelf);

@@ -17,6 +17,8 @@ public static class Play
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
 		Environment.SetEnvironmentVariable("LANG", lang);
 		GameDataBase.GetInstance().Initialize(); // a new process would start without the data read
+		VelrovoGoogleIAB.testNextPurchaseSucceeds = UM_InAppPurchaseManager.testNextPurchaseSucceeds = false;
+		VelrovoGoogleIAB.testUnfinishedPurchase = null;
 		GameHost.Start();
 	}
 
@@ -34,6 +36,8 @@ public static class Play
 	{
 		string output = "";
 		foreach (string c in commands) output += GameHost.Run(c);
+		Assert.DoesNotContain("no such object", output);
+		Assert.DoesNotContain("under the dialog", output);
 		return output;
 	}
 
