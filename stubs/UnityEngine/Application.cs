@@ -4,16 +4,15 @@ using System.IO;
 
 namespace UnityEngine
 {
-	public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
-	public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+	public enum NetworkReachability { NotReachable = 0, ReachableViaLocalAreaNetwork = 2 }
+	public enum LogType { Log = 3 }
 	public enum SystemLanguage
 	{
-		Afrikaans = 0, Arabic = 1, Basque = 2, Belarusian = 3, Bulgarian = 4, Catalan = 5, Chinese = 6, Czech = 7, Danish = 8, Dutch = 9,
-		English = 10, Estonian = 11, Faroese = 12, Finnish = 13, French = 14, German = 15, Greek = 16, Hebrew = 17, Icelandic = 19,
-		Indonesian = 20, Italian = 21, Japanese = 22, Korean = 23, Latvian = 24, Lithuanian = 25, Norwegian = 26, Polish = 27,
-		Portuguese = 28, Romanian = 29, Russian = 30, SerboCroatian = 31, Slovak = 32, Slovenian = 33, Spanish = 34, Swedish = 35,
-		Thai = 36, Turkish = 37, Ukrainian = 38, Vietnamese = 39, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42, Hungarian = 18
+		Arabic = 1, Dutch = 9,
+		English = 10, French = 14, German = 15,
+		Indonesian = 20, Italian = 21, Japanese = 22, Korean = 23, Polish = 27,
+		Portuguese = 28, Russian = 30, Spanish = 34, Swedish = 35,
+		Thai = 36, Turkish = 37, Ukrainian = 38, Vietnamese = 39, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42
 	}
 
 	public static class Application
@@ -29,16 +28,11 @@ namespace UnityEngine
 				return dir;
 			}
 		}
-		public static string dataPath => AppContext.BaseDirectory;
 		public static void OpenURL(string url) => Console.WriteLine("OpenURL " + url);
 		public static void Quit() => Engine.quit = true;
 		public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static int targetFrameRate { get; set; } = -1;
 		public static string identifier => "com.velrovo.sniper";
-		public static string version => "1.0";
-		public static RuntimePlatform platform => RuntimePlatform.Android;
-		public static bool isMobilePlatform => true;
-		public static bool isEditor => false;
 
 		// from LANG, e.g. ko_KR.UTF-8 -> Korean; unset or C -> English
 		public static SystemLanguage systemLanguage
@@ -82,9 +76,7 @@ namespace UnityEngine
 		public static void LogWarning(object message) => Console.Error.WriteLine("Warning: " + message);
 		public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
 		public static void LogException(Exception exception) => Console.Error.WriteLine("Exception: " + exception);
-		public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 	}
 
 	// game time: the host's frame length, scaled by timeScale
@@ -94,9 +86,7 @@ namespace UnityEngine
 		public static float unscaledDeltaTime { get; private set; }
 		public static float time { get; private set; }
 		public static float unscaledTime { get; private set; }
-		public static float realtimeSinceStartup => unscaledTime;
 		public static float timeScale { get; set; } = 1f;
-		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static int frameCount { get; private set; }
 
 		internal static void Advance(float dt)
@@ -120,7 +110,6 @@ namespace UnityEngine
 		public static int width { get; private set; } = 1280;
 		public static int height { get; private set; } = 720;
 		public static bool fullScreen { get; set; } = true;
-		public static int sleepTimeout { get; set; }
 		public static void SetResolution(int width, int height, bool fullscreen)
 		{
 			Screen.width = width;
@@ -128,12 +117,6 @@ namespace UnityEngine
 			fullScreen = fullscreen;
 		}
 		internal static void Reset() { width = 1280; height = 720; }
-	}
-
-	public static class SleepTimeout
-	{
-		public const int NeverSleep = -1;
-		public const int SystemSetting = -2;
 	}
 
 	public static class QualitySettings

@@ -18,10 +18,6 @@ namespace UnityEngine
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, false) { }
-		public GameObject(string name, params Type[] components) : this(name, false)
-		{
-			foreach (Type t in components) AddComponent(t);
-		}
 		internal GameObject(string name, bool template)
 		{
 			this.name = name;
@@ -46,7 +42,6 @@ namespace UnityEngine
 				return true;
 			}
 		}
-		public bool CompareTag(string tag) => this.tag == tag;
 
 		public void SetActive(bool value)
 		{
@@ -111,15 +106,6 @@ namespace UnityEngine
 			list.AddRange(go.GetComponents<T>());
 			foreach (Transform child in go.transform.m_Children)
 				if (includeInactive || child.gameObject.m_ActiveSelf) Collect(child.gameObject, list, includeInactive);
-		}
-		public T GetComponentInParent<T>()
-		{
-			for (Transform t = m_Transform; t != null; t = t.parent)
-			{
-				T c = t.gameObject.GetComponent<T>();
-				if (c != null) return c;
-			}
-			return default;
 		}
 
 		// active objects only; "a/b" follows the path from an object named a

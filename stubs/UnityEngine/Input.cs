@@ -3,8 +3,8 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, A = 97, D = 100, S = 115, W = 119, Mouse0 = 323 }
-	public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
+	public enum KeyCode { None = 0, Escape = 27, Space = 32, A = 97 }
+	public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3 }
 
 	public struct Touch
 	{
@@ -12,7 +12,6 @@ namespace UnityEngine
 		public Vector2 position { get; internal set; }
 		public Vector2 deltaPosition { get; internal set; }
 		public TouchPhase phase { get; internal set; }
-		public int tapCount => 1;
 	}
 
 	public static class Input
@@ -63,18 +62,14 @@ namespace UnityEngine
 		}
 
 		public static bool GetKeyDown(KeyCode key) => key != KeyCode.None && s_KeyDown == key;
-		public static bool GetKey(KeyCode key) => key != KeyCode.None && s_KeyHeld == key;
 		public static bool GetKeyUp(KeyCode key) => key != KeyCode.None && s_KeyUp == key;
 		public static bool GetMouseButtonDown(int button) => button == 0 && s_Down;
 		public static bool GetMouseButton(int button) => button == 0 && s_Held;
 		public static bool GetMouseButtonUp(int button) => button == 0 && s_Up;
 		public static Vector3 mousePosition => new Vector3(s_Pos.x, s_Pos.y, 0f);
-		public static bool anyKeyDown => s_KeyDown != KeyCode.None || s_Down;
 
 		// the finger is touch 0 while held and in its release frame
 		public static int touchCount => s_Held || s_Up ? 1 : 0;
-		public static bool touchSupported => true;
-		public static bool multiTouchEnabled { get; set; } = true;
 		public static Touch GetTouch(int index)
 		{
 			TouchPhase phase = s_Down ? TouchPhase.Began : s_Up ? TouchPhase.Ended : s_Delta != Vector2.zero ? TouchPhase.Moved : TouchPhase.Stationary;

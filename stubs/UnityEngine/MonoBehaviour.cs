@@ -23,19 +23,8 @@ namespace UnityEngine
 			return co;
 		}
 		public void StopCoroutine(Coroutine routine) => routine?.Stop();
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (Coroutine co in Engine.coroutines.ToArray())
-				if (co.m_Routine == routine) co.Stop();
-		}
-		public void StopAllCoroutines() => Engine.StopCoroutines(this);
 
 		public void Invoke(string methodName, float time) => Engine.invokes.Add(new Engine.PendingInvoke { target = this, method = methodName, due = Time.time + time });
-		public void CancelInvoke() => Engine.invokes.RemoveAll(i => i.target == this);
-		public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(i => i.target == this && i.method == methodName);
-		public bool IsInvoking(string methodName) => Engine.invokes.Exists(i => i.target == this && i.method == methodName);
-
-		public static void print(object message) => Debug.Log(message);
 	}
 
 	public class YieldInstruction { }

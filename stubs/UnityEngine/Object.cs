@@ -57,7 +57,6 @@ namespace UnityEngine
 			foreach (Object o in Engine.FindAll(typeof(T))) list.Add((T)o);
 			return list.ToArray();
 		}
-		public static Object[] FindObjectsOfType(Type type) => new List<Object>(Engine.FindAll(type)).ToArray();
 	}
 
 	public class Component : Object
@@ -68,16 +67,10 @@ namespace UnityEngine
 		public GameObject gameObject => m_GameObject;
 		public Transform transform => m_GameObject.transform;
 		public override string name { get => m_GameObject.name; set => m_GameObject.name = value; }
-		public string tag { get => m_GameObject.tag; set => m_GameObject.tag = value; }
 
 		public T GetComponent<T>() => m_GameObject.GetComponent<T>();
-		public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
-		public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
 		public T GetComponentInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentInChildren<T>(includeInactive);
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
-		public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>();
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => m_GameObject.SendMessage(methodName, value, options);
-		public void SendMessage(string methodName, SendMessageOptions options) => m_GameObject.SendMessage(methodName, options);
 	}
 
 	public class Behaviour : Component
@@ -89,7 +82,6 @@ namespace UnityEngine
 			set { if (m_Enabled == value) return; m_Enabled = value; EnabledChanged(); }
 		}
 		internal virtual void EnabledChanged() { }
-		public bool isActiveAndEnabled => m_Enabled && m_GameObject.activeInHierarchy;
 	}
 
 	public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
@@ -103,9 +95,6 @@ namespace UnityEngine
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class SerializeField : Attribute { }
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class HideInInspector : Attribute { }
 }
 
 namespace UnityEngine.UI

@@ -7,7 +7,6 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool enabled { get; set; } = true;
-		public bool isTrigger { get; set; }
 		// distance along the unit ray to where it enters the collider, or -1
 		internal virtual float Hit(Vector3 origin, Vector3 dir) => -1f;
 	}
@@ -65,7 +64,6 @@ namespace UnityEngine
 		public Vector3 point { get; internal set; }
 		public float distance { get; internal set; }
 		public Collider collider { get; internal set; }
-		public Transform transform => collider?.transform;
 	}
 
 	public static class Physics
@@ -92,8 +90,6 @@ namespace UnityEngine
 			}
 			return found;
 		}
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) =>
-			Raycast(origin, direction, out _, maxDistance, layerMask);
 	}
 
 	public struct LayerMask
@@ -104,10 +100,5 @@ namespace UnityEngine
 			{ "BonusGold", 8 }, { "BonusCash", 9 },
 		};
 		public static int NameToLayer(string layerName) => s_Layers.TryGetValue(layerName, out int l) ? l : -1;
-		public static string LayerToName(int layer)
-		{
-			foreach (var kv in s_Layers) if (kv.Value == layer) return kv.Key;
-			return "";
-		}
 	}
 }

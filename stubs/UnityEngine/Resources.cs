@@ -47,18 +47,14 @@ namespace UnityEngine
 			}
 		}
 
-		public static void UnloadAsset(Object assetToUnload) { }
-		public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation { m_Done = true, m_Progress = 1f };
 		internal static void Reset() => s_Cache.Clear();
 	}
 
 	public class TextAsset : Object
 	{
 		readonly byte[] m_Bytes;
-		public TextAsset(string text) { m_Bytes = Encoding.UTF8.GetBytes(text); }
 		internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
 		public string text => Encoding.UTF8.GetString(m_Bytes).TrimStart('\uFEFF');
-		public byte[] bytes => m_Bytes;
 		public override string ToString() => text;
 	}
 
@@ -85,7 +81,5 @@ namespace UnityEngine
 			}
 			return png || data != null && data.Length > 2 && data[0] == 0xFF && data[1] == 0xD8;
 		}
-		public byte[] EncodeToPNG() => m_Data;
-		public void Apply() { }
 	}
 }

@@ -17,20 +17,13 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-	public enum LoadSceneMode { Single = 0, Additive = 1 }
+	public enum LoadSceneMode { Single = 0 }
 
 	public struct Scene
 	{
 		internal string m_Name;
 		internal int m_Handle;
 		public string name => m_Name;
-		public bool isLoaded => m_Handle != 0 && m_Handle == SceneManager.s_Active.m_Handle;
-		public bool IsValid() => m_Handle != 0;
-		public int handle => m_Handle;
-		public static bool operator ==(Scene a, Scene b) => a.m_Handle == b.m_Handle;
-		public static bool operator !=(Scene a, Scene b) => a.m_Handle != b.m_Handle;
-		public override bool Equals(object other) => other is Scene s && s.m_Handle == m_Handle;
-		public override int GetHashCode() => m_Handle;
 	}
 
 	public static class SceneManager

@@ -10,7 +10,6 @@ namespace UnityEngine
 	{
 		internal readonly List<KeyValuePair<string, string>> m_Fields = new List<KeyValuePair<string, string>>();
 		public void AddField(string fieldName, string value) => m_Fields.Add(new KeyValuePair<string, string>(fieldName, value));
-		public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
 	}
 
 	public class WWW : IDisposable
@@ -21,8 +20,6 @@ namespace UnityEngine
 		public string url { get; }
 		public byte[] bytes { get; } = new byte[0];
 		public string error { get; }
-		public bool isDone => true;
-		public float progress => 1f;
 		public string text => Encoding.UTF8.GetString(bytes);
 		public Texture2D texture
 		{
