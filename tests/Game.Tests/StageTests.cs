@@ -168,6 +168,18 @@ public class StageTests
 	}
 
 	[Fact]
+	public void TimeOutBelowTheGoalFailsAndTheLobbyButtonLeaves()
+	{
+		Enter(1, user => user.currentStageIndex = 2);
+		Play.Do("wait 80");
+		Assert.True(Game.stageController.isTimeOut);
+		Assert.NotNull(GameHost.FindActive("StageFailResult"));
+		Play.Do("click StageFailResult/Buttons/LobbyButton", "wait 2");
+		Assert.Equal("1_Lobby", SceneManager.GetActiveScene().name);
+		Assert.Equal(2, (int)Common.mainUserInfo.currentStageIndex);
+	}
+
+	[Fact]
 	public void PauseStopsTargetsAndTimeCancelResumesConfirmGoesToTheLobby()
 	{
 		Enter(1, user => user.currentStageIndex = 2);

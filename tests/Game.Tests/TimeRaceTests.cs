@@ -33,7 +33,7 @@ public class TimeRaceTests
 		StageTests.Touch();
 		StageTests.Aim(() => StageTests.Ring("Target_0/10"));
 		Play.Do("drag 640 300");
-		while (Game.stageController.remainTime > 1.5f) Play.Do("wait 0.1");
+		for (int i = 0; i < 900 && Game.stageController.remainTime > 1.5f; i++) Play.Do("wait 0.1");
 		Play.Do("release", "wait 2.5");
 		Assert.Equal("00.00", Play.Label("RemainTimeLabel").text);
 		Assert.Equal("30", Play.Label("RushResult/ScoreLabel").text);
