@@ -45,6 +45,8 @@ public class SettingTests : IDisposable
 		Play.Do("click BGMButton");
 		Assert.Equal("BGM ON", Play.Label("BGMButton/Label").text);
 		Assert.True(SoundManager.Instance.isEnableBGM);
+		Play.Do("key escape"); // closes the settings with the back sound, which is off
+		Assert.Equal(string.Empty, SoundManager.Instance.lastSFX);
 	}
 
 	[Fact]
