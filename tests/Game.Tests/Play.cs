@@ -19,6 +19,7 @@ public static class Play
 		GameDataBase.GetInstance().Initialize(); // a new process would start without the data read
 		VelrovoGoogleIAB.testNextPurchaseSucceeds = UM_InAppPurchaseManager.testNextPurchaseSucceeds = false;
 		VelrovoGoogleIAB.testUnfinishedPurchase = null;
+		UnityEngine.Random.InitState(1); // the game's random draws (wind, bonus targets, the AI) repeat from run to run
 		GameHost.Start();
 	}
 

@@ -107,7 +107,8 @@ public class StageTests
 	{
 		Enter(0, user => { user.level = 2; user.expValue = 200; });
 		Play.Do("wait 4");
-		for (int i = 0; i < 5; i++)
+		// the tutorial fires only when aimed at the bull's-eye: a refused release is tried again
+		for (int i = 0; i < 8 && Play.Label("StageInfoTop/RemainBulletLabel").text != "0"; i++)
 		{
 			Shoot(() => Ring("Target/10"));
 			Play.Do("wait 2.5");
