@@ -73,7 +73,10 @@ public class GooglePlayRTM : Singleton<GooglePlayRTM>
 	}
 
 	// 받을 상대가 없다
-	public void SendDataToAll(byte[] data, GP_RTM_PackageType sendType) { }
+	// 보낸 것은 남겨 두기만 한다 (받을 상대가 없다)
+	public List<string> sentData = new List<string>();
+
+	public void SendDataToAll(byte[] data, GP_RTM_PackageType sendType) { sentData.Add(Encoding.UTF8.GetString(data)); }
 
 	// 테스트 전용: 상대가 보낸 것처럼 패킷(UTF-8 문자열) 하나를 받는다
 	public static void ReceiveFromRival(string data)

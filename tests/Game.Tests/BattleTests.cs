@@ -160,5 +160,9 @@ public class BattleTests : IDisposable
 		Play.Do("wait 2");
 		Assert.True(Net.isMyTurn);
 		Assert.Equal("Me", Play.Label("PlayerTurnGroup").text);
+		// the player's packets go out as JSON with their header
+		Play.Do("click EmoticonButton", "click EmoticonGroups/3");
+		Assert.Contains("\"header\":\"EmoticonChat\"", GooglePlayRTM.Instance.sentData[^1]);
+		Assert.Contains("\"emoticonIndex\":3", GooglePlayRTM.Instance.sentData[^1]);
 	}
 }
