@@ -80,6 +80,7 @@ public class BattleTests : IDisposable
 	public void TimeOutsPassTheTurnTheAIShootsSetsGoToTheBetterScoreADrawGoesToAShootOffAndTheWinnerIsPaid()
 	{
 		AIBattle(4);
+		UM_GameServiceManager.Instance.Connect(); // signed in: the win is submitted to the multiplayer leaderboard
 		string ai = Net.rivalPlayer.DisplayName;
 		// the player lets the turn timer run out: the turn passes to the AI, which aims and shoots
 		Play.Do("wait " + Common.multiMaxTime, "wait 0.5");
@@ -103,6 +104,7 @@ public class BattleTests : IDisposable
 		Assert.Equal(new[] { "LOSE", "WIN", "DRAW" }, Array.ConvertAll(Game.multiResultContainer.GetComponent<MultiResultController>().setResultLabels, l => l.text));
 		Assert.Equal("180", Play.Label("MultiResult/PrizeLabel").text);
 		Assert.Equal(1080, (int)Common.mainUserInfo.gold);
+		Assert.Equal(Common.mainUserInfo.GetMultiScore(), UM_GameServiceManager.Instance.scores["leaderboard_multiplayer_ranking"]);
 		Play.Do("click ConfirmButton", "click MultiResult/CloseButton", "wait 2"); // the cloud save's notice first
 		Assert.Equal(SelectedLobbyType.Multi, MainLobbyController._instance.selectedLobbyType);
 		Assert.True(MainLobbyController._instance.multiViewContainer.gameObject.activeSelf);

@@ -100,7 +100,9 @@ public class LobbyTests
 	public void FreeCoinsGiveTheConsolationAndWait()
 	{
 		MainLobbyController lobby = Lobby();
-		Play.Do("click FreeCoinButton", "wait 1");
+		Play.Do("click FreeCoinButton");
+		Assert.StartsWith("under the loading panel", GameHost.Run("click FreeCoinButton"));
+		Play.Do("wait 1");
 		Assert.Equal("50", lobby.goldLabel.text);
 		Assert.Equal("No video is available now. You got 50 gold instead.", Play.Label("PopupDialogController(Clone)/ContextLabel").text);
 		Play.Do("click ConfirmButton", "wait 1");

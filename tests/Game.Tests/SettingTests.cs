@@ -83,6 +83,8 @@ public class SettingTests : IDisposable
 	public void CloudSaveAndLoadAfterSigningIn()
 	{
 		Settings();
+		Play.Do("click CloudSaveButton", "click ConfirmButton");
+		Assert.Null(GameHost.FindActive("LastSaveTimeLabel"));
 		Play.Do("click GoogleLoginButton");
 		Assert.Equal("Sign out", Play.Label("GoogleLoginButton/Label").text);
 		Common.mainUserInfo.SetUserGold(700, "test");

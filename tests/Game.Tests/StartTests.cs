@@ -42,7 +42,7 @@ public class StartTests
 		Assert.NotNull(GameHost.FindActive("ApplyTextDialog"));
 		Play.Do("click ApplyBottomButton", "wait 10");
 		Assert.Equal("1_Lobby", SceneManager.GetActiveScene().name);
-		Assert.Equal("동영상을 보고 300 골드를 받으세요!", Play.Label("FreeCoinDescLabel").text);
+		Assert.Equal("동영상을 보고 300 다이아를 받으세요!", Play.Label("FreeCoinDescLabel").text);
 	}
 
 	[Fact]

@@ -1,7 +1,7 @@
 // 게임 공용 enum
 public enum FileType { json, prefab }
 
-// Room_Single, Multi, Universal: StageTemplet(PlayerManager) 에서 쓰는 다른 이름.
+// Room_Single, Multi, Universal: StageTemplet(PlayerManager) 에서, Multi_Random: InGameManager 에서 쓰는 다른 이름.
 // 별칭은 원래 이름 바로 뒤에 둔다 (그래야 ToString() 이 원래 이름을 준다: "Stage_" + mode)
 public enum GamePlayMode
 {
@@ -17,13 +17,7 @@ public enum GamePlayMode
 	Multi_5 = 7,
 	Universal = Multi_5,
 	OfflineBattle = 8,
-	Story_Mode,
-	Multi_TeamDeathMatch,
-	Multi_Survival,
-	Multi_Trophy_Mode,
-	Multi_Eliminate,
-	Multi_Infection,
-	Multi_Random,
+	Multi_Random = OfflineBattle,
 	Size,
 }
 

@@ -34,14 +34,16 @@ public class GameCloudSaveManager : MonoBehaviour
 
 	string eventFunction;
 
+	long lastSaveDate;
+
 	// flag: 호출하는 쪽마다 다르게 넘기지만 쓰임은 알 수 없다
 	public void SaveToCloud(GameObject eventListener = null, string eventFunction = "", bool flag = false)
 	{
 		this.eventListener = eventListener;
 		this.eventFunction = eventFunction;
 
+		lastSaveDate = Common.mainUserInfo.saveDate;
 		Common.mainUserInfo.SetSaveDateTime(DateTime.UtcNow);
-		Common.mainUserInfo.SaveData();
 
 		byte[] data = Encoding.UTF8.GetBytes(Serializer.ObjectToStringSerialize(Common.mainUserInfo));
 		GooglePlaySavedGamesManager.ActionGameSaveResult += OnSaveResult;
@@ -51,6 +53,9 @@ public class GameCloudSaveManager : MonoBehaviour
 	void OnSaveResult(GP_SpanshotLoadResult result)
 	{
 		GooglePlaySavedGamesManager.ActionGameSaveResult -= OnSaveResult;
+		// 저장된 때에만 저장 날짜를 남긴다
+		if (result.IsSucceeded) Common.mainUserInfo.SaveData();
+		else Common.mainUserInfo.saveDate = lastSaveDate;
 		SendResult(result.IsSucceeded ? "UI_CloudSaveSuccess" : "UI_CloudSaveFail");
 	}
 

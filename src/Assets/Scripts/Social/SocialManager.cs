@@ -293,10 +293,10 @@ public class SocialManager : MonoBehaviour
                 Singleton<UM_GameServiceManager>.Instance.SubmitScore("leaderboard_highest_score_in_the_time_race", Common.mainUserInfo.GetTotalSingleModeScore());
                 break;
             case GamePlayMode.Multi_1:
-            case GamePlayMode.Multi_Survival:
-            case GamePlayMode.Multi_Trophy_Mode:
-            case GamePlayMode.Multi_Eliminate:
-            case GamePlayMode.Multi_Infection:
+            case GamePlayMode.Multi_2:
+            case GamePlayMode.Multi_3:
+            case GamePlayMode.Multi_4:
+            case GamePlayMode.Multi_5:
                 Singleton<UM_GameServiceManager>.Instance.SubmitScore("leaderboard_multiplayer_ranking", Common.mainUserInfo.GetMultiScore());
                 break;
         }

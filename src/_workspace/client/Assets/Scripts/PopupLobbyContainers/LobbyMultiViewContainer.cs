@@ -751,7 +751,6 @@ public class LobbyMultiViewContainer : MonoBehaviour
 
         Common.rivalUserInfo = new UserInfo();
         Common.rivalUserInfo = Common.mainUserInfo;
-        NetworkManager.Instance.ResetBattleInfo();
         NetworkManager.Instance.turnCount = 0f;
         NetworkManager.Instance.setTurn = 0;
         NetworkManager.Instance.isConnected = false;
