@@ -53,6 +53,9 @@ public static class GameHost
 				// an open dialog lies over the screen: NGUI's touch reaches nothing below it
 				PopupDialogController[] popups = UnityEngine.Object.FindObjectsOfType<PopupDialogController>();
 				if (popups.Length > 0 && !target.transform.IsChildOf(popups[popups.Length - 1].transform)) return "under the dialog: " + PathOf(target.transform) + "\n";
+				// so does an active loading panel (the lobby's and the game's, a container's loading object)
+				foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
+					if ((t.name == "LoadingTopPanel" || t.name == "LoadingPanel") && !target.transform.IsChildOf(t)) return "under the loading panel: " + PathOf(target.transform) + "\n";
 				Click(target);
 				Settle();
 				return "";
@@ -105,7 +108,7 @@ public static class GameHost
 		return found;
 	}
 
-	/// <summary>Each active label as `path: text`, each active enabled button as `[path]`.</summary>
+	/// <summary>Each active label as `path: text`, each active sprite and texture as `path <name>`, each active enabled button as `[path]`.</summary>
 	public static string Show()
 	{
 		StringBuilder sb = new StringBuilder();
@@ -113,6 +116,10 @@ public static class GameHost
 		{
 			UILabel label = t.GetComponent<UILabel>();
 			if (label != null && label.enabled) sb.Append(PathOf(t)).Append(": ").Append(label.text).Append('\n');
+			UISprite sprite = t.GetComponent<UISprite>();
+			if (sprite != null && sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName)) sb.Append(PathOf(t)).Append(" <").Append(sprite.spriteName).Append(">\n");
+			UITexture texture = t.GetComponent<UITexture>();
+			if (texture != null && texture.enabled && texture.mainTexture != null) sb.Append(PathOf(t)).Append(" <").Append(texture.mainTexture.name).Append(">\n");
 			UIButton button = t.GetComponent<UIButton>();
 			if (button != null && button.isEnabled) sb.Append('[').Append(PathOf(t)).Append("]\n");
 		}

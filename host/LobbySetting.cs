@@ -43,8 +43,6 @@ public static partial class Scenes
 		s.languageTypeSelectButtonPrefab = LanguageButtonTemplate(Node(go, "Templates", false));
 		// the debug group: Awake hides it
 		s.debugButtonGroup = Node(go, "DebugButtonGroup");
-		foreach (string m in new[] { "OnInitLevel", "OnMaxLevel", "OnInitStage", "OnAllStageClear", "OnAddCash", "OnAddGold", "OnInitItem", "OnAddAllItem", "OnAddHelpItem", "ResetAchievement", "MultiAIWait1Sec", "MultiAIWait5Sec", "MultiAIWait10Sec", "MultiAIWait15Sec" })
-			Button(s.debugButtonGroup, m, s, m);
 		return s;
 	}
 

@@ -1,15 +1,9 @@
-// Stand-in for NGUI's UIGrid: its children in order (no sorting), laid out in cells on Reposition.
+// Stand-in for NGUI's UIGrid: its children in order (no sorting); nothing is drawn, so Reposition places nothing.
 using System.Collections.Generic;
 using UnityEngine;
 
 public class UIGrid : MonoBehaviour
 {
-	public enum Arrangement { Horizontal, Vertical }
-
-	public Arrangement arrangement = Arrangement.Horizontal;
-	public int maxPerLine;
-	public float cellWidth = 200f;
-	public float cellHeight = 200f;
 	public bool repositionNow;
 
 	// NGUI: built anew from the transform's children each time
@@ -28,33 +22,11 @@ public class UIGrid : MonoBehaviour
 
 	public bool RemoveChild(Transform t)
 	{
-		List<Transform> list = GetChildList();
-		if (!list.Remove(t)) return false;
-		Place(list);
-		return true;
+		return GetChildList().Contains(t);
 	}
 
-	protected void Start() { Reposition(); }
-
-	protected void Update()
-	{
-		if (repositionNow) Reposition();
-	}
-
-	public virtual void Reposition()
+	public void Reposition()
 	{
 		repositionNow = false;
-		Place(GetChildList());
-	}
-
-	void Place(List<Transform> list)
-	{
-		for (int i = 0; i < list.Count; i++)
-		{
-			int line = maxPerLine > 0 ? i / maxPerLine : 0, cell = maxPerLine > 0 ? i % maxPerLine : i;
-			list[i].localPosition = arrangement == Arrangement.Horizontal
-				? new Vector3(cellWidth * cell, 0f - cellHeight * line, 0f)
-				: new Vector3(cellWidth * line, 0f - cellHeight * cell, 0f);
-		}
 	}
 }

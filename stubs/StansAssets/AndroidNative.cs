@@ -72,7 +72,6 @@ public class GooglePlayRTM : Singleton<GooglePlayRTM>
 		ActionLeftRoom?.Invoke(new GP_RTM_Result(GP_GamesStatusCodes.STATUS_OK));
 	}
 
-	// 받을 상대가 없다
 	// 보낸 것은 남겨 두기만 한다 (받을 상대가 없다)
 	public List<string> sentData = new List<string>();
 

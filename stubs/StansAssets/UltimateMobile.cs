@@ -1,4 +1,4 @@
-// Stand-in for Stan's Assets Ultimate Mobile (UM_*): sign-in connects a local player; achievements and scores are only kept; billing answers unpaid.
+// Stand-in for Stan's Assets Ultimate Mobile (UM_*): sign-in connects a local player; achievements and scores are kept and printed; billing answers unpaid.
 using System;
 using System.Collections.Generic;
 using SA.Common.Models;
@@ -15,7 +15,7 @@ public class UM_GameServiceManager : Singleton<UM_GameServiceManager>
 	public static event Action OnPlayerDisconnected;
 	public static event Action<UM_Result> ActionAchievementsInfoLoaded;
 
-	// 보관만 하는 업적 (보낸 차례대로, 같은 것을 또 보내면 또 남는다)과 리더보드 점수 (테스트에서 읽음)
+	// 보관하고 찍는 업적 (보낸 차례대로, 같은 것을 또 보내면 또 남는다)과 리더보드 점수 (테스트에서 읽음)
 	public List<string> unlockedAchievements = new List<string>();
 	public Dictionary<string, long> scores = new Dictionary<string, long>();
 
@@ -39,6 +39,7 @@ public class UM_GameServiceManager : Singleton<UM_GameServiceManager>
 
 	public void UnlockAchievement(string id)
 	{
+		Debug.Log("UnlockAchievement " + id);
 		unlockedAchievements.Add(id);
 	}
 
@@ -55,6 +56,7 @@ public class UM_GameServiceManager : Singleton<UM_GameServiceManager>
 	// 리더보드는 최고 점수를 보관
 	public void SubmitScore(string LeaderboardId, long score)
 	{
+		Debug.Log("SubmitScore " + LeaderboardId + " " + score);
 		scores[LeaderboardId] = Math.Max(score, scores.GetValueOrDefault(LeaderboardId, long.MinValue));
 	}
 

@@ -8,11 +8,8 @@ namespace UnityEngine
 	public enum LogType { Log = 3 }
 	public enum SystemLanguage
 	{
-		Arabic = 1, Dutch = 9,
-		English = 10, French = 14, German = 15,
-		Indonesian = 20, Italian = 21, Japanese = 22, Korean = 23, Polish = 27,
-		Portuguese = 28, Russian = 30, Spanish = 34, Swedish = 35,
-		Thai = 36, Turkish = 37, Ukrainian = 38, Vietnamese = 39, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42
+		English = 10, Indonesian = 20, Japanese = 22, Korean = 23,
+		Portuguese = 28, Spanish = 34, ChineseTraditional = 41, Unknown = 42
 	}
 
 	public static class Application
@@ -47,22 +44,10 @@ namespace UnityEngine
 					case "en": return SystemLanguage.English;
 					case "ko": return SystemLanguage.Korean;
 					case "ja": return SystemLanguage.Japanese;
-					case "zh": return lang.Contains("TW") || lang.Contains("HK") || lang.Contains("Hant") ? SystemLanguage.ChineseTraditional : SystemLanguage.ChineseSimplified;
-					case "de": return SystemLanguage.German;
-					case "fr": return SystemLanguage.French;
+					case "zh": return lang.Contains("TW") || lang.Contains("HK") || lang.Contains("Hant") ? SystemLanguage.ChineseTraditional : SystemLanguage.Unknown;
 					case "es": return SystemLanguage.Spanish;
-					case "ru": return SystemLanguage.Russian;
 					case "pt": return SystemLanguage.Portuguese;
-					case "it": return SystemLanguage.Italian;
-					case "nl": return SystemLanguage.Dutch;
-					case "pl": return SystemLanguage.Polish;
-					case "tr": return SystemLanguage.Turkish;
-					case "th": return SystemLanguage.Thai;
-					case "vi": return SystemLanguage.Vietnamese;
 					case "id": return SystemLanguage.Indonesian;
-					case "ar": return SystemLanguage.Arabic;
-					case "sv": return SystemLanguage.Swedish;
-					case "uk": return SystemLanguage.Ukrainian;
 					default: return SystemLanguage.Unknown;
 				}
 			}
@@ -83,23 +68,19 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime { get; private set; }
-		public static float unscaledDeltaTime { get; private set; }
 		public static float time { get; private set; }
-		public static float unscaledTime { get; private set; }
 		public static float timeScale { get; set; } = 1f;
 		public static int frameCount { get; private set; }
 
 		internal static void Advance(float dt)
 		{
 			frameCount++;
-			unscaledDeltaTime = dt;
-			unscaledTime += dt;
 			deltaTime = dt * timeScale;
 			time += deltaTime;
 		}
 		internal static void Reset()
 		{
-			deltaTime = unscaledDeltaTime = time = unscaledTime = 0f;
+			deltaTime = time = 0f;
 			timeScale = 1f;
 			frameCount = 0;
 		}
@@ -109,12 +90,10 @@ namespace UnityEngine
 	{
 		public static int width { get; private set; } = 1280;
 		public static int height { get; private set; } = 720;
-		public static bool fullScreen { get; set; } = true;
 		public static void SetResolution(int width, int height, bool fullscreen)
 		{
 			Screen.width = width;
 			Screen.height = height;
-			fullScreen = fullscreen;
 		}
 		internal static void Reset() { width = 1280; height = 720; }
 	}

@@ -4,14 +4,10 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
 	public enum KeyCode { None = 0, Escape = 27, Space = 32, A = 97 }
-	public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3 }
 
 	public struct Touch
 	{
-		public int fingerId { get; internal set; }
 		public Vector2 position { get; internal set; }
-		public Vector2 deltaPosition { get; internal set; }
-		public TouchPhase phase { get; internal set; }
 	}
 
 	public static class Input
@@ -22,7 +18,7 @@ namespace UnityEngine
 		static readonly Queue<Event> s_Events = new Queue<Event>();
 		static KeyCode s_KeyDown, s_KeyHeld, s_KeyUp;
 		static bool s_Down, s_Held, s_Up;
-		static Vector2 s_Pos, s_Delta;
+		static Vector2 s_Pos;
 
 		// ---- host side: each call is seen by the next frame that has no earlier event to show ----
 		/// <summary>A key pressed for one frame: GetKeyDown/GetKey in the next frame, GetKeyUp in the frame after.</summary>
@@ -41,7 +37,7 @@ namespace UnityEngine
 			s_Events.Clear();
 			s_KeyDown = s_KeyHeld = s_KeyUp = KeyCode.None;
 			s_Down = s_Held = s_Up = false;
-			s_Pos = s_Delta = Vector2.zero;
+			s_Pos = Vector2.zero;
 		}
 
 		internal static void BeginFrame()
@@ -49,14 +45,13 @@ namespace UnityEngine
 			s_KeyUp = s_KeyHeld;
 			s_KeyHeld = s_KeyDown = KeyCode.None;
 			s_Down = s_Up = false;
-			s_Delta = Vector2.zero;
 			if (s_Events.Count == 0) return;
 			Event e = s_Events.Dequeue();
 			switch (e.kind)
 			{
 				case Kind.Key: s_KeyDown = s_KeyHeld = e.key; break;
 				case Kind.Press: s_Down = s_Held = true; s_Pos = e.pos; break;
-				case Kind.Move: s_Delta = e.pos - s_Pos; s_Pos = e.pos; break;
+				case Kind.Move: s_Pos = e.pos; break;
 				case Kind.Release: if (s_Held) { s_Held = false; s_Up = true; } break;
 			}
 		}
@@ -70,10 +65,6 @@ namespace UnityEngine
 
 		// the finger is touch 0 while held and in its release frame
 		public static int touchCount => s_Held || s_Up ? 1 : 0;
-		public static Touch GetTouch(int index)
-		{
-			TouchPhase phase = s_Down ? TouchPhase.Began : s_Up ? TouchPhase.Ended : s_Delta != Vector2.zero ? TouchPhase.Moved : TouchPhase.Stationary;
-			return new Touch { fingerId = 0, position = s_Pos, deltaPosition = s_Delta, phase = phase };
-		}
+		public static Touch GetTouch(int index) => new Touch { position = s_Pos };
 	}
 }

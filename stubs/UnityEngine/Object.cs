@@ -96,9 +96,3 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class SerializeField : Attribute { }
 }
-
-namespace UnityEngine.UI
-{
-	// the namespace is only imported by the game
-	internal static class Placeholder { }
-}

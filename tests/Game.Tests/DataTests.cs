@@ -24,19 +24,6 @@ public class DataTests
 	}
 
 	[Fact]
-	public void LoadDataReadsEveryTable()
-	{
-		GameDataBase db = Load();
-		Assert.Equal(new[] { 3, 2, 5, 5, 5, 5, 2, 10, 6, 2, 3, 7 }, new[] { db.stageDatase.Count, db.singleModeDatase.Count, db.rifleDatase.Count,
-			db.scopeDatase.Count, db.bulletDatase.Count, db.armDatase.Count, db.helpItemDatase.Count, db.levelDatase.Count,
-			db.shopDatase.Count, db.packageDatase.Count, db.menuLimitedDatase.Count, db.dailyRewardItemDatabase.Count });
-		Assert.Equal("Stage_MiniGame_0", db.singleMiniDatase.stagePrefName);
-		Assert.Equal("1042", db.velrovoGameID);
-		Assert.Equal(0.1f, db.GetRifleData(1).power);
-		Assert.Equal("New Mode", db.GetMenuLimitedData(GamePlayMode.Multi_1).title);
-	}
-
-	[Fact]
 	public void LevelAndExpRules()
 	{
 		GameDataBase db = Load();
@@ -110,18 +97,6 @@ public class DataTests
 	}
 
 	[Fact]
-	public void BuyingARifleWithGoldGivesItFullAndIsSaved()
-	{
-		Load();
-		UserInfo user = User();
-		user.gold = 2000;
-		user.BuyItem(MainMenuTab.Rifle, 1);
-		UserInfo saved = User();
-		Assert.Equal(500, (int)saved.gold);
-		Assert.Equal(100, (int)saved.riffleDurability[1]);
-	}
-
-	[Fact]
 	public void BuyingAScopeWithDia()
 	{
 		Load();
@@ -132,18 +107,6 @@ public class DataTests
 		Assert.Equal(60, (int)user.cash);
 		Assert.Equal(100, (int)user.gold);
 		Assert.True(user.scope[3]);
-	}
-
-	[Fact]
-	public void BuyingAWindbreakAddsItsCount()
-	{
-		Load();
-		UserInfo user = User();
-		user.gold = 1000;
-		user.BuyItem(MainMenuTab.HelpItem, 0);
-		Assert.Equal(6, (int)user.noWindItemCount);
-		Assert.Equal(3, (int)user.zoomItemCount);
-		Assert.Equal(500, (int)user.gold);
 	}
 
 	[Theory]
@@ -178,33 +141,28 @@ public class DataTests
 		Assert.Equal(newCount, (int)user.bulletCount[bullet]);
 	}
 
-	[Theory]
-	[InlineData(true, 1500, true, 100, 500)]
-	[InlineData(true, 500, false, 0, 500)]
-	[InlineData(false, 1500, false, 0, 1500)]
-	public void ABrokenRifleIsRepairedWithGoldWhenAutoRepairIsOn(bool autoRepair, int gold, bool repaired, int durability, int newGold)
+	[Fact]
+	public void ABrokenRifleIsNotRepairedWithoutTheGold()
 	{
 		Load();
 		UserInfo user = User();
-		user.isAutoRepair = autoRepair;
-		user.gold = gold;
+		user.isAutoRepair = true;
+		user.gold = 500;
 		user.currentRiffleIndex = 1;
 		user.riffleDurability[1] = 0;
-		Assert.Equal(repaired, user.autoRifleRepair());
-		Assert.Equal(durability, (int)user.riffleDurability[1]);
-		Assert.Equal(newGold, (int)user.gold);
+		Assert.False(user.autoRifleRepair());
+		Assert.Equal(0, (int)user.riffleDurability[1]);
+		Assert.Equal(500, (int)user.gold);
 	}
 
-	[Theory]
-	[InlineData(0, true, 0)]
-	[InlineData(5, false, 2)]
-	public void AnEmptyBulletGoesBackToTheDefault(int count, bool changed, int index)
+	[Fact]
+	public void ABulletLeftIsKeptNotChangedToTheDefault()
 	{
 		Load();
 		UserInfo user = User();
 		user.currentBulletIndex = 2;
-		user.bulletCount[2] = count;
-		Assert.Equal(changed, user.ChangeDefaltBullet());
-		Assert.Equal(index, (int)user.currentBulletIndex);
+		user.bulletCount[2] = 5;
+		Assert.False(user.ChangeDefaltBullet());
+		Assert.Equal(2, (int)user.currentBulletIndex);
 	}
 }

@@ -1,8 +1,7 @@
 using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
-// 소리 상태만 가진다: 재생 중인 BGM 과 효과음, BGM/효과음 켜짐 (설정 Prefs)
+// 소리 상태만 가진다: BGM 재생 중, 마지막 효과음, BGM/효과음 켜짐 (설정 Prefs)
 public class SoundManager : MonoBehaviour
 {
 	static SoundManager _instance = null;
@@ -31,12 +30,9 @@ public class SoundManager : MonoBehaviour
 	public bool isEnableSFX = true;
 
 	public bool isPlayBGM;
-	public BGMSound currentBGM;
 
-	// 마지막으로 재생한 효과음, 반복 재생 중인 효과음, 미리 읽은 효과음
+	// 마지막으로 재생한 효과음
 	public string lastSFX = string.Empty;
-	public HashSet<string> loopSFX = new HashSet<string>();
-	public HashSet<string> preloadedSFX = new HashSet<string>();
 
 	void Awake()
 	{
@@ -51,7 +47,6 @@ public class SoundManager : MonoBehaviour
 
 	public void PlayBGM(BGMSound bgm)
 	{
-		currentBGM = bgm;
 		isPlayBGM = true;
 	}
 
@@ -82,31 +77,28 @@ public class SoundManager : MonoBehaviour
 			return;
 
 		if (delay > 0f)
-			StartCoroutine(DelayPlaySFX(name, delay, isLoop));
+			StartCoroutine(DelayPlaySFX(name, delay));
 		else
-			StartSFX(name, isLoop);
+			StartSFX(name);
 	}
 
-	IEnumerator DelayPlaySFX(string name, float delay, bool isLoop)
+	IEnumerator DelayPlaySFX(string name, float delay)
 	{
 		yield return new WaitForSeconds(delay);
-		StartSFX(name, isLoop);
+		StartSFX(name);
 	}
 
-	void StartSFX(string name, bool isLoop)
+	void StartSFX(string name)
 	{
 		lastSFX = name;
-		if (isLoop)
-			loopSFX.Add(name);
 	}
 
+	// 소리가 나지 않으니 멈추거나 미리 읽을 것이 없다
 	public void StopSFX(string name)
 	{
-		loopSFX.Remove(name);
 	}
 
 	public void PreloadSFX(string name)
 	{
-		preloadedSFX.Add(name);
 	}
 }
