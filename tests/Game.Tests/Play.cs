@@ -38,7 +38,7 @@ public static class Play
 		string output = "";
 		foreach (string c in commands) output += GameHost.Run(c);
 		Assert.DoesNotContain("no such object", output);
-		Assert.DoesNotContain("under the dialog", output);
+		Assert.DoesNotContain("under the ", output); // a click refused below a dialog or a loading panel
 		return output;
 	}
 
