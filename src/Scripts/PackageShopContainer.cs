@@ -25,7 +25,7 @@ public class PackageShopContainer : MonoBehaviour
 		if(Prefs.GetBoolean(PrefsKeys.isFirstPlay, true))
 			return;
 
-		string nowDateString = System.DateTime.Now.Year.ToString() + System.DateTime.Now.Month.ToString() + System.DateTime.Now.Day.ToString();
+		string nowDateString = System.DateTime.Now.ToString("yyyyMMdd");
 		string noShowDateString = Prefs.GetString(PrefsKeys.PackageTodayNoShow, "Show");
 
 		if(Prefs.GetString(PrefsKeys.PackageTodayNoShow, "Show") == nowDateString && false == isDirect)
@@ -278,7 +278,7 @@ public class PackageShopContainer : MonoBehaviour
 		//체크를 해준다.
 		else
 		{
-			string nowDateString = System.DateTime.Now.Year.ToString() + System.DateTime.Now.Month.ToString() + System.DateTime.Now.Day.ToString();
+			string nowDateString = System.DateTime.Now.ToString("yyyyMMdd");
 			Prefs.SetString(PrefsKeys.PackageTodayNoShow, nowDateString);
 
 			todayNoShowCheck.SetActive(true);

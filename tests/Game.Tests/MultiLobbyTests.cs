@@ -42,6 +42,15 @@ public class MultiLobbyTests : IDisposable
 	}
 
 	[Fact]
+	public void ALostConnectionWarnsOnceAfterTheWaitRoomWasLeftAndEnteredAgain()
+	{
+		Multi(3, 1000);
+		Play.Do("click LobbyMultiViewContainer/0", "click LeaveRoomButton", "click LobbyMultiViewContainer/0");
+		UM_GameServiceManager.Instance.Disconnect();
+		Assert.Single(Play.Screen.Split('\n'), line => line.EndsWith("PopupDialogController(Clone)/ContextLabel: " + Popup));
+	}
+
+	[Fact]
 	public void ALockedModeTheCeilingAndTooLittleGoldAreRefused()
 	{
 		LobbyMultiViewContainer multi = Multi(1, 50);

@@ -16,12 +16,12 @@ public class IncreaseCountLabel : MonoBehaviour
 
         while(currnetTime < playTime) {
             value = (int)Mathf.Lerp(0f, endValue, currnetTime / playTime);
-            countLabel.text = value.ToString("#,###");
+            countLabel.text = value.ToString("#,##0");
             currnetTime += Time.deltaTime;
             yield return null;
         }
 
-        countLabel.text = endValue.ToString("#,###");
+        countLabel.text = endValue.ToString("#,##0");
 
         if (null != endEventListener) {
             endEventListener.SendMessage(endFunction);

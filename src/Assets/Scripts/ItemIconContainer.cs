@@ -43,7 +43,7 @@ public class ItemIconContainer : MonoBehaviour
 
 						priceLabel.GetComponentInChildren<UISprite> ().spriteName = "coin";
 					} else {
-						priceLabel.text = itemData.dia.ToString("#,#");
+						priceLabel.text = itemData.dia.ToString("#,0");
 						priceLabel.GetComponentInChildren<UISprite> ().spriteName = "cash";
 					}
 				}
@@ -107,7 +107,7 @@ public class ItemIconContainer : MonoBehaviour
                     priceLabel.GetComponentInChildren<UISprite>().spriteName = "coin";
                 }
                 else {
-                    priceLabel.text = itemData.dia.ToString("#,#");
+                    priceLabel.text = itemData.dia.ToString("#,0");
                     priceLabel.GetComponentInChildren<UISprite>().spriteName = "cash";
                 }
             }

@@ -22,10 +22,10 @@ public class MultiTurnBaseTopInfoContaier : MonoBehaviour {
     public void Initialize() {
 
         if (NetworkManager.Instance.myPlayer == null || GameManager.Instance.gamePlayMode == GamePlayMode.OfflineBattle) {
-            playerInfos[0].Initialize(NetworkManager.Instance.myPlayer.DisplayName
+            playerInfos[0].Initialize(NetworkManager.Instance.myPlayer != null ? NetworkManager.Instance.myPlayer.DisplayName : "PLAYER1"
                 , null
                 , string.Empty);
-            playerInfos[1].Initialize(NetworkManager.Instance.rivalPlayer.DisplayName
+            playerInfos[1].Initialize(NetworkManager.Instance.rivalPlayer != null ? NetworkManager.Instance.rivalPlayer.DisplayName : "PLAYER2"
                 , null
                 , string.Empty);
 

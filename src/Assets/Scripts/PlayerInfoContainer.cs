@@ -12,9 +12,11 @@ public class PlayerInfoContainer : MonoBehaviour {
 
     public UISprite emoticonSprite;
     public UISprite flagSprite;
+    string winSpriteName;
 
     void Awake() {
         emoticonSprite.gameObject.SetActive(false);
+        winSpriteName = trophys[0].GetComponent<UISprite>().spriteName;
     }
 
     public void Initialize(string name, Texture2D icon, string flagName) {
@@ -30,6 +32,7 @@ public class PlayerInfoContainer : MonoBehaviour {
 
         if (flagName != string.Empty) {
             flagSprite.spriteName = flagName;
+            flagSprite.gameObject.SetActive(true);
         }
         else {
             flagSprite.gameObject.SetActive(false);
@@ -43,6 +46,10 @@ public class PlayerInfoContainer : MonoBehaviour {
         if(!isWin) {
             trophys[trophyCount].GetComponent<UISprite>().spriteName = "trophy_lose";
             trophys[trophyCount].transform.Find("BG").gameObject.SetActive(false);
+        }
+        else {
+            trophys[trophyCount].GetComponent<UISprite>().spriteName = winSpriteName;
+            trophys[trophyCount].transform.Find("BG").gameObject.SetActive(true);
         }
         trophys[trophyCount].SetActive(true);
         trophyCount++;

@@ -226,7 +226,7 @@ public class SettingContainer : MonoBehaviour {
 		else
 		{
 			lastSaveTimeLabel.gameObject.SetActive(true);
-			lastSaveTimeLabel.text = string.Format(StringDatabase.GetString("UI_LastSaveDate"), Common.mainUserInfo.GetSaveDateTime().ToLocalTime().ToString("yyyy -MM-dd HH:mm:ss"));
+			lastSaveTimeLabel.text = string.Format(StringDatabase.GetString("UI_LastSaveDate"), Common.mainUserInfo.GetSaveDateTime().ToLocalTime().ToString("yyyy-MM-dd HH:mm:ss"));
 		}
 	}
 	
@@ -298,7 +298,7 @@ public class SettingContainer : MonoBehaviour {
 		// check for errors
 		if (www.error == null)
 		{
-			supportRewardRequest = int.Parse(www.text);
+			int.TryParse(www.text, out supportRewardRequest);
 
 			// 포인트 수령을 실패했을 경우.
 			if(supportRewardRequest <= 0)

@@ -49,7 +49,7 @@ public class StagePointContainer : MonoBehaviour
 		if(isLastStage)
 		{
 			nowStageRay = Instantiate(Common.ResourceLoad("Prefabs/UI/NowStageRay", FileType.prefab), transform.position, Quaternion.identity, transform.parent) as GameObject;
-			nowStageRay = Instantiate(Common.ResourceLoad("Prefabs/UI/StarBangEffect", FileType.prefab), transform.position, Quaternion.identity, transform) as GameObject;
+			Instantiate(Common.ResourceLoad("Prefabs/UI/StarBangEffect", FileType.prefab), transform.position, Quaternion.identity, transform);
 		}
 	}
 

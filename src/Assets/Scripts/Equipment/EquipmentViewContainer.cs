@@ -544,6 +544,7 @@ public class EquipmentViewContainer : MonoBehaviour {
 		helpItemGrid.repositionNow = true;
 
 		subTabShowFirstItemCount = 0;
+		subTabShowFirstItemObject = null;
 		if (currentMainTab == MainMenuTab.Rifle) {
 			Dictionary<int, RifleData> datase = GameDataBase.GetInstance ().rifleDatase;
 			foreach (KeyValuePair<int, RifleData> item in datase) {
@@ -569,7 +570,9 @@ public class EquipmentViewContainer : MonoBehaviour {
 		itemIconGrid.repositionNow = true;
 		itemIconScrollView.ResetPosition ();
 		
-		OnSelectedItem (subTabShowFirstItemObject);
+		if (subTabShowFirstItemObject != null) {
+			OnSelectedItem (subTabShowFirstItemObject);
+		}
 	}
 
 	private void InsertSubTabIcon(ItemData itemData, bool isEquip, bool isHave) {
@@ -630,7 +633,7 @@ public class EquipmentViewContainer : MonoBehaviour {
 		} 
 		
 		if (isPackageItem) {
-			if (MainLobbyController._instance.packageShopContainer != null) {
+			if (MainLobbyController._instance != null && MainLobbyController._instance.packageShopContainer != null) {
 				MainLobbyController._instance.packageShopContainer.PackageShopInitialize (true, true);
 			} else {
 				GameObject packageShopContainer = Instantiate (Common.ResourceLoad ("Prefabs/UI/PackageShopContainer", FileType.prefab, true), Vector3.zero, Quaternion.identity, Common.InGmaeManager.uiPopupCenterPanel.transform) as GameObject;
@@ -714,12 +717,12 @@ public class EquipmentViewContainer : MonoBehaviour {
 		if (currentMainTab == MainMenuTab.HelpItem) {
 			Common.mainUserInfo.BuyItem(currentMainTab, (int)nowSelectedItem.GetComponent<HelpItemContainer>().helpItemData.index);
 			
-			MainLobbyController._instance.UpdateUserInfo ();
+			if (MainLobbyController._instance != null) MainLobbyController._instance.UpdateUserInfo ();
 			OnSelectedHelpItem (nowSelectedItem);
 		} else {
 			Common.mainUserInfo.BuyItem(currentMainTab, int.Parse(nowSelectedItem.name));
 			
-			MainLobbyController._instance.UpdateUserInfo ();
+			if (MainLobbyController._instance != null) MainLobbyController._instance.UpdateUserInfo ();
 			OnSelectedItem (nowSelectedItem);
 			nowSelectedItem.GetComponent<ItemIconContainer> ().ResetItemIcon (currentMainTab, int.Parse(nowSelectedItem.name));
 		}
@@ -772,7 +775,7 @@ public class EquipmentViewContainer : MonoBehaviour {
 	public void RifleRepair () {
 		Common.mainUserInfo.rifleRepair (repairRifleData, rifleRepairBuyType, rifleRepairPrice);
 		OnSelectedItem (nowSelectedItem);
-		MainLobbyController._instance.UpdateUserInfo ();
+		if (MainLobbyController._instance != null) MainLobbyController._instance.UpdateUserInfo ();
 		PopupDialogController.Create(StringDatabase.GetString("UI_DialogTitleMessage"), StringDatabase.GetString("UI_RifleRepairBuyCompleteDesc"), PopupType.MB_OK, null, "OnConfirm", "OnCancel");
 
 		UpdateUserCoin ();
@@ -850,6 +853,7 @@ public class EquipmentViewContainer : MonoBehaviour {
 		HelpItemContainer selectedIconContainer = selectedItem.GetComponent<HelpItemContainer> ();
 		
 		helpItemDescLabel.text = StringDatabase.GetString ("HELP_DESC_" + selectedIconContainer.helpItemData.index);
+		HelpItemRemainCountLabel.gameObject.SetActive (true);
 
 		switch (EnumUtil<HelpItemType>.Parse (selectedIconContainer.helpItemData.prefName)) {
 		case HelpItemType.DiableWind :

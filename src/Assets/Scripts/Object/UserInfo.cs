@@ -112,9 +112,9 @@ public class UserInfo
                 SaveData();
             }
 
-            if (userUUID == string.Empty)
+            if (Common.mainUserInfo.userUUID == string.Empty)
             {
-                userUUID = PlatformToolsManager.Instance.GetDeviceUUID();
+                Common.mainUserInfo.userUUID = PlatformToolsManager.Instance.GetDeviceUUID();
             }
         }
 
@@ -153,7 +153,7 @@ public class UserInfo
     }
     public float GetZoomValue()
     {
-        ScopeData scopeData = GameDataBase.GetInstance().GetScopeData(this.currentRiffleIndex);
+        ScopeData scopeData = GameDataBase.GetInstance().GetScopeData(this.currentScopeIndex);
         return scopeData.zoom;
     }
     public float GetDecreaseWindPower()

@@ -35,17 +35,30 @@ public class LoginManager : MonoBehaviour
 	{
 		SetLoading(loadingObject, true);
 
-		if (UM_GameServiceManager.Instance.ConnectionSate != UM_ConnectionState.CONNECTED)
+		System.Action onResult = null;
+		onResult = () =>
 		{
-			UM_GameServiceManager.Instance.Connect();
+			UM_GameServiceManager.OnPlayerConnected -= onResult;
+			UM_GameServiceManager.OnPlayerDisconnected -= onResult;
+
+			if (!isKeepLoading)
+			{
+				SetLoading(loadingObject, false);
+			}
+
+			eventListener.SendMessage(eventFunction);
+		};
+
+		if (UM_GameServiceManager.Instance.ConnectionSate == UM_ConnectionState.CONNECTED)
+		{
+			onResult();
+			return;
 		}
 
-		if (!isKeepLoading)
-		{
-			SetLoading(loadingObject, false);
-		}
-
-		eventListener.SendMessage(eventFunction);
+		// 연결은 비동기: 결과 (연결 또는 끊김) 가 온 뒤에 보낸다
+		UM_GameServiceManager.OnPlayerConnected += onResult;
+		UM_GameServiceManager.OnPlayerDisconnected += onResult;
+		UM_GameServiceManager.Instance.Connect();
 	}
 
 	public void LogOut(GameObject loadingObject, GameObject eventListener, string eventFunction)

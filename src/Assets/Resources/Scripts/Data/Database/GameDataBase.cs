@@ -385,7 +385,8 @@ public class GameDataBase {
 	}
 
 	public MenuLimitedData GetMenuLimitedData(GamePlayMode gamePlayMode) {
-		MenuLimitedData data = menuLimitedDatase [(int)gamePlayMode];
+		MenuLimitedData data = null;
+		menuLimitedDatase.TryGetValue ((int)gamePlayMode, out data);
 		if (data == null) {
 			Debug.Log ("Not found helpItem data. : " + (int)gamePlayMode);
 		}

@@ -127,6 +127,11 @@ public class LobbyMultiViewContainer : MonoBehaviour
         SetFindRivalSound(false);
     }
 
+    void OnDestroy()
+    {
+        UM_GameServiceManager.OnPlayerDisconnected -= OnPlayerDisconnected;
+    }
+
     public void OnStartMultiPlay(GameObject selected)
     {
         if (int.Parse(selected.name) + 3 == 3 && (int)MoveOpenMenuManager.Instance.multi_1_LimitedData.level > (int)Common.mainUserInfo.level)
@@ -249,6 +254,7 @@ public class LobbyMultiViewContainer : MonoBehaviour
             multiInGameEnterWaitTimer = 0f;
 
             roomStatusLabel.text = "경기를 준비중 입니다.";
+            UM_GameServiceManager.OnPlayerDisconnected -= OnPlayerDisconnected;
             UM_GameServiceManager.OnPlayerDisconnected += OnPlayerDisconnected;
 
             NetworkManager.Instance.OnDisconnected = this.OnDisconnected;
