@@ -44,6 +44,9 @@ public static class GameHost
 	{
 		string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
 		if (words.Length == 0) return "";
+		int numbers = words[0] == "wait" ? 1 : words[0] == "touch" || words[0] == "drag" ? 2 : 0;
+		if (words.Length <= numbers || !words.Skip(1).Take(numbers).All(w => float.TryParse(w, NumberStyles.Float, CultureInfo.InvariantCulture, out _)))
+			return words[0] + " takes " + numbers + (numbers == 1 ? " number" : " numbers") + "\n";
 		switch (words[0])
 		{
 			case "wait": Frames(float.Parse(words[1], CultureInfo.InvariantCulture)); return "";

@@ -7,7 +7,12 @@ using Xunit;
 
 public class BattleTests : IDisposable
 {
-	public void Dispose() => Assert.Empty(Engine.exceptions); // no script failed on the way
+	readonly CultureInfo device = CultureInfo.CurrentCulture;
+	public void Dispose()
+	{
+		CultureInfo.CurrentCulture = device;
+		Assert.Empty(Engine.exceptions); // no script failed on the way
+	}
 
 	static InGameManager Game => Common.InGmaeManager;
 	static NetworkManager Net => NetworkManager.Instance;
@@ -131,6 +136,7 @@ public class BattleTests : IDisposable
 	[Fact]
 	public void ARivalsPacketsReachTheHandlersRegisteredForTheirHeaders()
 	{
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE"); // a device that writes 0,5: the packets still carry 0.5
 		MultiTab();
 		Play.Do("click LobbyMultiViewContainer/0");
 		// the room's two players, as a room with a rival gives them (the stand-in's rooms stay empty); the rival plays first
@@ -162,6 +168,8 @@ public class BattleTests : IDisposable
 		Play.Do("wait 2");
 		Assert.True(Net.isMyTurn);
 		Assert.Equal("Me", Play.Label("PlayerTurnGroup").text);
+		Packet_StartWait wind = LitJson.JsonMapper.ToObject<Packet_StartWait>(GooglePlayRTM.Instance.sentData.FindLast(d => d.Contains("\"StartWait\"")));
+		Assert.Matches(@"^-?\d+(\.\d+)?(E-?\d+)?$", wind.windX);
 		// the player's packets go out as JSON with their header
 		Play.Do("click EmoticonButton", "click EmoticonGroups/3");
 		Assert.Contains("\"header\":\"EmoticonChat\"", GooglePlayRTM.Instance.sentData[^1]);

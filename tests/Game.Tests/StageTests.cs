@@ -105,7 +105,7 @@ public class StageTests
 	[Fact]
 	public void ClearingTheGoalEndsInSuccessWithMedalGoldExpLevelUpAndTheNextStage()
 	{
-		Enter(0, user => { user.level = 2; user.expValue = 200; });
+		Enter(0, user => { user.level = 2; user.expValue = 245; GameDataBase.GetInstance().stageDatase[0].rewardExp = 8; }); // under 10 exp still counts up
 		Play.Do("wait 4");
 		// the tutorial fires only when aimed at the bull's-eye: a refused release is tried again
 		for (int i = 0; i < 8 && Play.Label("StageInfoTop/RemainBulletLabel").text != "0"; i++)
@@ -131,7 +131,7 @@ public class StageTests
 		Assert.Equal(MedalType.GoldMedal, saved.currentMedalTypes[0]);
 		Assert.Equal(200, (int)saved.gold);
 		Assert.Equal(3, (int)saved.level);
-		Assert.Equal(260, (int)saved.expValue);
+		Assert.Equal(253, (int)saved.expValue);
 
 		// level 3 opens the first multi mode (and new items): leave the item prompt, take the mode's
 		Play.Do("click CancelButton", "click ConfirmButton", "wait 2");

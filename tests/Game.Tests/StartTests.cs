@@ -12,6 +12,8 @@ public class StartTests
 		Play.Start();
 		Play.Do("wait 1");
 		Assert.Contains("VER.", Play.Screen);
+		Assert.Equal("wait takes 1 number\n", GameHost.Run("wait soon")); // a mistyped command is answered, not the end
+		Assert.Equal("touch takes 2 numbers\n", GameHost.Run("touch 640"));
 		MainLobbyController lobby = Play.ToLobby(dataDir: Play.DataDir);
 		Assert.Equal(1, (int)Common.mainUserInfo.level);
 		Assert.False(string.IsNullOrEmpty(Common.mainUserInfo.userUUID));

@@ -5,6 +5,7 @@ using Assets.Scripts.Util;
 using LitJson;
 using Facebook.Unity;
 using UnityEngine.SceneManagement;
+using System.Globalization;
 
 public class InGameManager : MonoBehaviour
 {
@@ -338,10 +339,10 @@ public class InGameManager : MonoBehaviour
 
 	void OnDestroy()
 	{
-		Common.ResourceUnload("Prefabs/Bullet/" + GameDataBase.GetInstance().GetRifleData(Common.mainUserInfo.currentRiffleIndex).prefName);
-		Common.ResourceUnload("Prefabs/Bullet/" + GameDataBase.GetInstance().GetRifleData(Common.mainUserInfo.currentScopeIndex).prefName);
+		Common.ResourceUnload("Prefabs/Rifle/" + GameDataBase.GetInstance().GetRifleData(Common.mainUserInfo.currentRiffleIndex).prefName);
+		Common.ResourceUnload("Prefabs/Scope/" + GameDataBase.GetInstance().GetScopeData(Common.mainUserInfo.currentScopeIndex).prefName);
 		Common.ResourceUnload("Prefabs/Bullet/" + GameDataBase.GetInstance().GetBulletData(Common.mainUserInfo.currentBulletIndex).prefName);
-		Common.ResourceUnload("Prefabs/Bullet/" + GameDataBase.GetInstance().GetRifleData(Common.mainUserInfo.currentArmIndex).prefName);
+		Common.ResourceUnload("Prefabs/Arm/" + GameDataBase.GetInstance().GetArmData(Common.mainUserInfo.currentArmIndex).prefName);
 
 		if (null != stageController)
 		{
@@ -552,7 +553,7 @@ public class InGameManager : MonoBehaviour
 			}
 			AdMobMediationManager.Instance.ShowInterstitial(Restart);
 		}
-		else if (GameManager.Instance.gamePlayMode == GamePlayMode.Single_Mode || GameManager.Instance.gamePlayMode == GamePlayMode.Single_Mini && Prefs.GetInt(PrefsKeys.ReviewPopupShowCount, 0) > 0)
+		else if ((GameManager.Instance.gamePlayMode == GamePlayMode.Single_Mode || GameManager.Instance.gamePlayMode == GamePlayMode.Single_Mini) && Prefs.GetInt(PrefsKeys.ReviewPopupShowCount, 0) > 0)
 		{
 			loadingTopPanel.SetActive(true);
 			if (mainPlayer.audioListener.activeInHierarchy == true)
@@ -1870,7 +1871,7 @@ public class InGameManager : MonoBehaviour
 
 					while (isGetRewradEXP)
 					{
-						float timer = 20 * ((int)Common.nowStageData.rewardExp / 10);
+						float timer = 20 * ((int)Common.nowStageData.rewardExp / 10f);
 						beforeExp += Time.deltaTime * timer;
 						currentRewardEXP += Time.deltaTime * timer;
 
@@ -2934,9 +2935,9 @@ public class InGameManager : MonoBehaviour
 	{
 		Packet_StartWait packet = new Packet_StartWait();
 		packet.header = PacketHeader.StartWait.ToString();
-		packet.windX = windDirection.x.ToString();
-		packet.windY = windDirection.y.ToString();
-		packet.windZ = windDirection.z.ToString();
+		packet.windX = windDirection.x.ToString(CultureInfo.InvariantCulture);
+		packet.windY = windDirection.y.ToString(CultureInfo.InvariantCulture);
+		packet.windZ = windDirection.z.ToString(CultureInfo.InvariantCulture);
 		NetworkManager.Instance.SendPacket(packet);
 	}
 
@@ -2945,9 +2946,9 @@ public class InGameManager : MonoBehaviour
 	{
 		Packet_StartWait packet = JsonMapper.ToObject<Packet_StartWait>(recvPacketStr);
 
-		netRivalWind.x = float.Parse(packet.windX);
-		netRivalWind.y = float.Parse(packet.windY);
-		netRivalWind.z = float.Parse(packet.windZ);
+		netRivalWind.x = float.Parse(packet.windX, CultureInfo.InvariantCulture);
+		netRivalWind.y = float.Parse(packet.windY, CultureInfo.InvariantCulture);
+		netRivalWind.z = float.Parse(packet.windZ, CultureInfo.InvariantCulture);
 		StartCoroutine(SetGameState(InGameFlowState.Network_Wait));
 	}
 
@@ -2991,9 +2992,9 @@ public class InGameManager : MonoBehaviour
 
 		Packet_MoveAim packet = new Packet_MoveAim();
 		packet.header = PacketHeader.MoveAim.ToString();
-		packet.rotX = rotValue.x.ToString();
-		packet.rotY = rotValue.y.ToString();
-		packet.rotZ = rotValue.z.ToString();
+		packet.rotX = rotValue.x.ToString(CultureInfo.InvariantCulture);
+		packet.rotY = rotValue.y.ToString(CultureInfo.InvariantCulture);
+		packet.rotZ = rotValue.z.ToString(CultureInfo.InvariantCulture);
 
 		NetworkManager.Instance.SendPacket(packet);
 
@@ -3005,9 +3006,9 @@ public class InGameManager : MonoBehaviour
 	{
 		Packet_MoveAim packet = JsonMapper.ToObject<Packet_MoveAim>(recvPacketStr);
 		Vector3 rotValue = new Vector3();
-		rotValue.x = float.Parse(packet.rotX);
-		rotValue.y = float.Parse(packet.rotY);
-		rotValue.z = float.Parse(packet.rotZ);
+		rotValue.x = float.Parse(packet.rotX, CultureInfo.InvariantCulture);
+		rotValue.y = float.Parse(packet.rotY, CultureInfo.InvariantCulture);
+		rotValue.z = float.Parse(packet.rotZ, CultureInfo.InvariantCulture);
 		rivalPlayer.ForcePlayerRotation(rotValue);
 	}
 
@@ -3016,12 +3017,12 @@ public class InGameManager : MonoBehaviour
 	{
 		Packet_ShootBullet packet = new Packet_ShootBullet();
 		packet.header = PacketHeader.ShootBullet.ToString();
-		packet.rotX = rotValue.x.ToString();
-		packet.rotY = rotValue.y.ToString();
-		packet.rotZ = rotValue.z.ToString();
-		packet.hitX = hitPosition.x.ToString();
-		packet.hitY = hitPosition.y.ToString();
-		packet.hitZ = hitPosition.z.ToString();
+		packet.rotX = rotValue.x.ToString(CultureInfo.InvariantCulture);
+		packet.rotY = rotValue.y.ToString(CultureInfo.InvariantCulture);
+		packet.rotZ = rotValue.z.ToString(CultureInfo.InvariantCulture);
+		packet.hitX = hitPosition.x.ToString(CultureInfo.InvariantCulture);
+		packet.hitY = hitPosition.y.ToString(CultureInfo.InvariantCulture);
+		packet.hitZ = hitPosition.z.ToString(CultureInfo.InvariantCulture);
 
 		NetworkManager.Instance.SendPacket(packet);
 	}
@@ -3031,13 +3032,13 @@ public class InGameManager : MonoBehaviour
 	{
 		Packet_ShootBullet packet = JsonMapper.ToObject<Packet_ShootBullet>(recvPacketStr);
 		Vector3 rotValue = new Vector3();
-		rotValue.x = float.Parse(packet.rotX);
-		rotValue.y = float.Parse(packet.rotY);
-		rotValue.z = float.Parse(packet.rotZ);
+		rotValue.x = float.Parse(packet.rotX, CultureInfo.InvariantCulture);
+		rotValue.y = float.Parse(packet.rotY, CultureInfo.InvariantCulture);
+		rotValue.z = float.Parse(packet.rotZ, CultureInfo.InvariantCulture);
 		Vector3 hitPosition = new Vector3();
-		hitPosition.x = float.Parse(packet.hitX);
-		hitPosition.y = float.Parse(packet.hitY);
-		hitPosition.z = float.Parse(packet.hitZ);
+		hitPosition.x = float.Parse(packet.hitX, CultureInfo.InvariantCulture);
+		hitPosition.y = float.Parse(packet.hitY, CultureInfo.InvariantCulture);
+		hitPosition.z = float.Parse(packet.hitZ, CultureInfo.InvariantCulture);
 		rivalPlayer.ForceShoot(rotValue, hitPosition);
 	}
 

@@ -836,11 +836,11 @@ public class PlayerManager : MonoBehaviour
                 GameObject tagertObj = null;
                 if (aiTargetNo > 10)
                 {
-                    tagertObj = Common.InGmaeManager.stageController.transform.Find("NormalCircleTarget_Rival/MoveTargetPivot/TargetBody/TargetHeadScoreCore/TargetScore/" + aiTargetNo).gameObject;
+                    tagertObj = Common.InGmaeManager.stageController.transform.Find("NormalCircleTarget_Rival/MoveTargetPivot/TargetBody/TargetHeadScoreCore/TargetScore/" + aiTargetNo)?.gameObject;
                 }
                 else
                 {
-                    tagertObj = Common.InGmaeManager.stageController.transform.Find("NormalCircleTarget_Rival/MoveTargetPivot/TargetBody/TargetBodyScoreCore/TargetScore/" + aiTargetNo).gameObject;
+                    tagertObj = Common.InGmaeManager.stageController.transform.Find("NormalCircleTarget_Rival/MoveTargetPivot/TargetBody/TargetBodyScoreCore/TargetScore/" + aiTargetNo)?.gameObject;
                 }
 
                 if (tagertObj == null)
