@@ -134,6 +134,17 @@ public class BattleTests : IDisposable
 	static void FromRival(string header, string fields = "") => GooglePlayRTM.ReceiveFromRival("{\"header\":\"" + header + "\"" + fields + "}");
 
 	[Fact]
+	public void ABattleWhoseRoomGaveNoPlayersNamesThemPlayer1And2()
+	{
+		MultiTab();
+		Play.Do("click LobbyMultiViewContainer/0");
+		FromRival("SendPlayerInfo", ",\"rifleIndex\":0,\"scopeIndex\":0,\"bulletIndex\":0,\"armIndex\":0");
+		WaitFor(() => Game != null && Game.isInitialize, 10);
+		Assert.Equal("PLAYER1", Play.Label("Player1Info/NameLabel").text);
+		Assert.Equal("PLAYER2", Play.Label("Player2Info/NameLabel").text);
+	}
+
+	[Fact]
 	public void ARivalsPacketsReachTheHandlersRegisteredForTheirHeaders()
 	{
 		CultureInfo.CurrentCulture = new CultureInfo("de-DE"); // a device that writes 0,5: the packets still carry 0.5
