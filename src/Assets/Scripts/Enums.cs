@@ -1,23 +1,17 @@
 // 게임 공용 enum
 public enum FileType { json, prefab }
 
-// Room_Single, Multi, Universal: StageTemplet(PlayerManager) 에서, Multi_Random: InGameManager 에서 쓰는 다른 이름.
-// 별칭은 원래 이름 바로 뒤에 둔다 (그래야 ToString() 이 원래 이름을 준다: "Stage_" + mode)
 public enum GamePlayMode
 {
 	Single_Stage = 0,
-	Room_Single = Single_Stage,
 	Single_Mode = 1,
 	Single_Mini = 2,
 	Multi_1 = 3,
-	Multi = Multi_1,
 	Multi_2 = 4,
 	Multi_3 = 5,
 	Multi_4 = 6,
 	Multi_5 = 7,
-	Universal = Multi_5,
 	OfflineBattle = 8,
-	Multi_Random = OfflineBattle,
 	Size,
 }
 

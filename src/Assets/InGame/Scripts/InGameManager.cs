@@ -367,7 +367,7 @@ public class InGameManager : MonoBehaviour
 			MultiAIManager.Instance.isMultiAIStart = false;
 			NetworkManager.Instance.LeaveRoom();
 		}
-		else if(GamePlayMode.Multi_Random <= GameManager.Instance.gamePlayMode)
+		else if(GamePlayMode.OfflineBattle <= GameManager.Instance.gamePlayMode)
 		{
 			NetworkManager.Instance.ResetBattleInfo();
 		}
@@ -1262,18 +1262,18 @@ public class InGameManager : MonoBehaviour
 					mainPlayer.transform.Rotate(Random.Range(-2f, 2f), Random.Range(-2f, 2f), 0);
 					mainPlayer.SetWaitPosition();
 
-					if ((GamePlayMode.Multi_1 <= GameManager.Instance.gamePlayMode && GameManager.Instance.gamePlayMode <= GamePlayMode.Multi_5) || GameManager.Instance.gamePlayMode <= GamePlayMode.Multi_Random)
+					if ((GamePlayMode.Multi_1 <= GameManager.Instance.gamePlayMode && GameManager.Instance.gamePlayMode <= GamePlayMode.Multi_5) || GameManager.Instance.gamePlayMode <= GamePlayMode.OfflineBattle)
 					{
 						if (NetworkManager.Instance.turnCount % 2 == 0 && !NetworkManager.Instance.isDeathMatch)
 						{
-							int isMyWinPlayer = 0;
+							int setWinnerIndex = 0;
 							if(NetworkManager.Instance.myScore < NetworkManager.Instance.rivalScore)
 							{
-								isMyWinPlayer = 1;
+								setWinnerIndex = 1;
 							}
 							else if(NetworkManager.Instance.myScore == NetworkManager.Instance.rivalScore)
 							{
-								isMyWinPlayer = 2;
+								setWinnerIndex = 2;
 							}
 							
 							foreach (GameObject item in player_WinEffectObject)
@@ -1281,7 +1281,7 @@ public class InGameManager : MonoBehaviour
 								item.SetActive(false);
 							}
 
-							player_WinEffectObject[isMyWinPlayer].SetActive(true);
+							player_WinEffectObject[setWinnerIndex].SetActive(true);
 
 							setWinnerGroup.transform.Find("TurnLabel").GetComponent<UILabel>().text = string.Format( StringDatabase.GetString("UI_MultiBattleSet"), (NetworkManager.Instance.setTurn + 1).ToString() );
 							setWinnerGroup.transform.Find("Player1Name").GetComponent<UILabel>().text = NetworkManager.Instance.myPlayer != null ? NetworkManager.Instance.myPlayer.DisplayName : "PLAYER1";
@@ -1296,19 +1296,19 @@ public class InGameManager : MonoBehaviour
 
 							SoundManager.Instance.PlaySFX("std_clearstage");
 
-							confettiEffect.SetActive(isMyWinPlayer == 0);
+							confettiEffect.SetActive(setWinnerIndex == 0);
 
 							yield return new WaitForSeconds(1f);
 
-							if(isMyWinPlayer == 2)
+							if(setWinnerIndex == 2)
 							{
 								multiTunbaseInfoTop.playerInfos[0].SetWinTrophy(true);
 								multiTunbaseInfoTop.playerInfos[1].SetWinTrophy(true);
 							}
 							else
 							{
-								multiTunbaseInfoTop.playerInfos[isMyWinPlayer].SetWinTrophy(true);
-								multiTunbaseInfoTop.playerInfos[(isMyWinPlayer + 1) % 2].SetWinTrophy(false);
+								multiTunbaseInfoTop.playerInfos[setWinnerIndex].SetWinTrophy(true);
+								multiTunbaseInfoTop.playerInfos[(setWinnerIndex + 1) % 2].SetWinTrophy(false);
 							}
 
 							SoundManager.Instance.PlaySFX("std_ingame_ui_impact", 0.5f);
@@ -1319,7 +1319,7 @@ public class InGameManager : MonoBehaviour
 
 
 							NetworkManager.Instance.ResetScore();
-							NetworkManager.Instance.turnWinInfo[NetworkManager.Instance.setTurn] = isMyWinPlayer;
+							NetworkManager.Instance.turnWinInfo[NetworkManager.Instance.setTurn] = setWinnerIndex;
 							multiTunbaseInfoTop.ResetScore(false, 0);
 							multiTunbaseInfoTop.ResetScore(true, 0);
 							NetworkManager.Instance.setTurn++;
@@ -1661,7 +1661,7 @@ public class InGameManager : MonoBehaviour
 				{
 					if (NetworkManager.Instance.isMyWin)
 					{
-						Common.mainUserInfo.battleStackPoint += Common.multiPrize[(int)GameManager.Instance.gamePlayMode - 3];
+						Common.mainUserInfo.battleStackPoint += Common.multiPrize[(int)GameManager.Instance.gamePlayMode - (int)GamePlayMode.Multi_1];
 
 						if (GameManager.Instance.multiWinPrice > 0)
 						{
@@ -1710,11 +1710,11 @@ public class InGameManager : MonoBehaviour
 
 				//강제 닫기 버튼 처리
 
-				EquipmentViewContainer equipmentViewContainer2 = FindObjectOfType<EquipmentViewContainer>();
+				EquipmentViewContainer equipPopup = FindObjectOfType<EquipmentViewContainer>();
 
-				if (equipmentViewContainer2 != null)
+				if (equipPopup != null)
 				{
-					equipmentViewContainer2.OnClose();
+					equipPopup.OnClose();
 				}
 
 				if (GameManager.Instance.gamePlayMode == GamePlayMode.Single_Mode || GameManager.Instance.gamePlayMode == GamePlayMode.Single_Mini)
@@ -2637,10 +2637,10 @@ public class InGameManager : MonoBehaviour
 
 		windContainer.transform.Find("Propeller").GetComponent<TweenRotation>().duration = 10.01f - ((2 <= windVector.magnitude) ? 2 : windVector.magnitude) * 5.0f;
 
-		UnityEngine.GameObject stage1_WhiteBackground = UnityEngine.GameObject.Find("EnvParticle");
-		if (null != stage1_WhiteBackground)
+		UnityEngine.GameObject envParticle = UnityEngine.GameObject.Find("EnvParticle");
+		if (null != envParticle)
 		{
-			ParticleSystem.VelocityOverLifetimeModule velocity = stage1_WhiteBackground.GetComponent<ParticleSystem>().velocityOverLifetime;
+			ParticleSystem.VelocityOverLifetimeModule velocity = envParticle.GetComponent<ParticleSystem>().velocityOverLifetime;
 
 			velocity.x = windVector.x;
 			velocity.y = windVector.y;
@@ -3162,9 +3162,9 @@ public class InGameManager : MonoBehaviour
 		changeDefaltBulletNoticeLabel.gameObject.SetActive(false);
 	}
 
-	private void OnApplicationPause(bool flag)
+	private void OnApplicationPause(bool pauseStatus)
 	{
-		if (isMultiPauseLeaveRoom == false && flag == true && (GamePlayMode.Multi_1 <= GameManager.Instance.gamePlayMode && GameManager.Instance.gamePlayMode <= GamePlayMode.Multi_5 ))
+		if (isMultiPauseLeaveRoom == false && pauseStatus == true && (GamePlayMode.Multi_1 <= GameManager.Instance.gamePlayMode && GameManager.Instance.gamePlayMode <= GamePlayMode.Multi_5 ))
 		{
 			isMultiPauseLeaveRoom = true;
 
@@ -3175,7 +3175,7 @@ public class InGameManager : MonoBehaviour
 				OnDisconnected();
 			}
 		}
-		else if (flag == true && isPauseRestart == false)
+		else if (pauseStatus == true && isPauseRestart == false)
 		{
 			if (GameManager.Instance.gamePlayMode == GamePlayMode.Single_Stage || GameManager.Instance.gamePlayMode == GamePlayMode.Single_Mode || GameManager.Instance.gamePlayMode == GamePlayMode.Single_Mini)
 			{

@@ -30,7 +30,7 @@ public class MultiResultController : MonoBehaviour
 	public IEnumerator ShowResult(bool isMyWin, int[] turnWinInfo, bool isRivalDisconnected)
 	{
 		rivalDisconnectedObject.SetActive(isRivalDisconnected);
-		int prize = isMyWin ? GameManager.Instance.GetMultiWinPrice((int)GameManager.Instance.gamePlayMode - 3) : 0;
+		int prize = isMyWin ? GameManager.Instance.GetMultiWinPrice((int)GameManager.Instance.gamePlayMode - (int)GamePlayMode.Multi_1) : 0;
 		return Show(isMyWin ? "WIN" : "LOSE", isMyWin, turnWinInfo, true, prize);
 	}
 

@@ -122,7 +122,7 @@ public class PlayerManager : MonoBehaviour
         Common.InGmaeManager.changeWeaponButton.SetActive(true);
         Common.InGmaeManager.leftButtonsGrid.repositionNow = true;
 
-        if (GameManager.Instance.gamePlayMode == GamePlayMode.Room_Single ||
+        if (GameManager.Instance.gamePlayMode == GamePlayMode.Single_Stage ||
             GameManager.Instance.gamePlayMode == GamePlayMode.Single_Mode ||
             GameManager.Instance.gamePlayMode == GamePlayMode.Single_Mini)
         {
@@ -134,7 +134,7 @@ public class PlayerManager : MonoBehaviour
 
     public void OnShoot()
     {
-        if (Common.mainUserInfo.currentStageIndex == 0 && GameManager.Instance.gamePlayMode == GamePlayMode.Room_Single)
+        if (Common.mainUserInfo.currentStageIndex == 0 && GameManager.Instance.gamePlayMode == GamePlayMode.Single_Stage)
         {
             Common.InGmaeManager.tutorial_3_Shot_Desc.SetActive(false);
         }
@@ -152,7 +152,7 @@ public class PlayerManager : MonoBehaviour
 
     private bool isAimCancel = false;
 
-    private IEnumerator ZoomScope(bool flag)
+    private IEnumerator ZoomScope(bool isZoomIn)
     {
         if (playerState == PlayerActionState.Zoom)
             yield break;
@@ -160,7 +160,7 @@ public class PlayerManager : MonoBehaviour
         playerState = PlayerActionState.Zoom;
         Transform endTrans = zoomPoint;
 
-        if (!flag)
+        if (!isZoomIn)
             endTrans = equipPosition;
 
         while (equipGunController.transform.position != endTrans.position || equipGunController.transform.rotation != endTrans.rotation)
@@ -178,7 +178,7 @@ public class PlayerManager : MonoBehaviour
             yield return null;
         }
 
-        if (!flag)
+        if (!isZoomIn)
         {
             equipGunController.gameObject.transform.parent = equipPosition.transform;
             playerState = PlayerActionState.FireReady;
@@ -202,12 +202,12 @@ public class PlayerManager : MonoBehaviour
 
         if (Input.GetKeyDown(KeyCode.Escape))
         {
-            if (GameManager.Instance.gamePlayMode >= GamePlayMode.Multi && GameManager.Instance.gamePlayMode <= GamePlayMode.Universal &&
+            if (GameManager.Instance.gamePlayMode >= GamePlayMode.Multi_1 && GameManager.Instance.gamePlayMode <= GamePlayMode.Multi_5 &&
                 NetworkManager.Instance.isMyTurn == true)
             {
                 SetWaitPosition();
             }
-            else if (GameManager.Instance.gamePlayMode == GamePlayMode.Room_Single ||
+            else if (GameManager.Instance.gamePlayMode == GamePlayMode.Single_Stage ||
             GameManager.Instance.gamePlayMode == GamePlayMode.Single_Mode ||
             GameManager.Instance.gamePlayMode == GamePlayMode.Single_Mini ||
             GameManager.Instance.gamePlayMode == GamePlayMode.OfflineBattle)
@@ -216,7 +216,7 @@ public class PlayerManager : MonoBehaviour
             }
         }
 
-        if (Common.mainUserInfo.currentStageIndex == 0 && GameManager.Instance.gamePlayMode == GamePlayMode.Room_Single)
+        if (Common.mainUserInfo.currentStageIndex == 0 && GameManager.Instance.gamePlayMode == GamePlayMode.Single_Stage)
         {
             Common.InGmaeManager.aimCancelButtons[0].SetActive(false);
             Common.InGmaeManager.aimCancelButtons[1].SetActive(false);
@@ -235,7 +235,7 @@ public class PlayerManager : MonoBehaviour
             }
         }
 
-        if (GameManager.Instance.gamePlayMode >= GamePlayMode.Multi && GameManager.Instance.gamePlayMode <= GamePlayMode.Universal &&
+        if (GameManager.Instance.gamePlayMode >= GamePlayMode.Multi_1 && GameManager.Instance.gamePlayMode <= GamePlayMode.Multi_5 &&
             !NetworkManager.Instance.isMyTurn && 
             !NetworkManager.Instance.isConnected &&
             MultiAIManager.Instance.isMultiAIStart
@@ -313,14 +313,14 @@ public class PlayerManager : MonoBehaviour
                 {
                     if (Common.mainUserInfo.currentStageIndex == 1 &&
                         Common.nowStageData.index == 1 &&
-                        GameManager.Instance.gamePlayMode == GamePlayMode.Room_Single && 
+                        GameManager.Instance.gamePlayMode == GamePlayMode.Single_Stage && 
                         Common.InGmaeManager.tutorial_4_Aim_Cancel_Tip.activeInHierarchy)
                         return;
 
                     isTouchDragStart = true;
                     touchStartPoz = Input.mousePosition;
 
-                    if (GameManager.Instance.gamePlayMode == GamePlayMode.Room_Single || 
+                    if (GameManager.Instance.gamePlayMode == GamePlayMode.Single_Stage || 
                         GameManager.Instance.gamePlayMode == GamePlayMode.Single_Mini || 
                         GameManager.Instance.gamePlayMode == GamePlayMode.Single_Mode)
                     {
@@ -392,7 +392,7 @@ public class PlayerManager : MonoBehaviour
                                     Vibration.Vibrate(100);
 
                                 if (!NetworkManager.Instance.isMyTurn &&
-                                    GameManager.Instance.gamePlayMode >= GamePlayMode.Multi && GameManager.Instance.gamePlayMode <= GamePlayMode.Universal)
+                                    GameManager.Instance.gamePlayMode >= GamePlayMode.Multi_1 && GameManager.Instance.gamePlayMode <= GamePlayMode.Multi_5)
                                 {
                                     Common.InGmaeManager.remainScopeTimeGameZoomUIS[0].gameObject.SetActive(false);
                                     Common.InGmaeManager.remainScopeTimeGameZoomUIS[1].gameObject.SetActive(false);
@@ -405,7 +405,7 @@ public class PlayerManager : MonoBehaviour
                                 Common.InGmaeManager.warringAlertUI.gameObject.SetActive(false);
 
                                 if (Common.mainUserInfo.currentStageIndex == 0 &&
-                                    GameManager.Instance.gamePlayMode == GamePlayMode.Room_Single)
+                                    GameManager.Instance.gamePlayMode == GamePlayMode.Single_Stage)
                                 {
                                     Common.InGmaeManager.stageController.transform.Find("TutorialPointSphere").gameObject.SetActive(true);
                                     Common.InGmaeManager.tutorial_1_EquipRifle_Desc.SetActive(false);
@@ -449,7 +449,7 @@ public class PlayerManager : MonoBehaviour
 
                 bool hitTarget = false;
 
-                if (Common.mainUserInfo.currentStageIndex == 0 && GameManager.Instance.gamePlayMode == GamePlayMode.Room_Single)
+                if (Common.mainUserInfo.currentStageIndex == 0 && GameManager.Instance.gamePlayMode == GamePlayMode.Single_Stage)
                 {
                     Debug.DrawRay(shootPosition.position, shootPosition.forward * 50f, Color.black);
 
@@ -490,14 +490,14 @@ public class PlayerManager : MonoBehaviour
                 Common.InGmaeManager.bulletRemainCountGroup.gameObject.SetActive(false);
                 Common.InGmaeManager.leftButtonsGrid.repositionNow = true;
 
-                if (GameManager.Instance.gamePlayMode >= GamePlayMode.Multi && GameManager.Instance.gamePlayMode <= GamePlayMode.Universal &&
+                if (GameManager.Instance.gamePlayMode >= GamePlayMode.Multi_1 && GameManager.Instance.gamePlayMode <= GamePlayMode.Multi_5 &&
                     NetworkManager.Instance.isMyTurn)
                     Common.InGmaeManager.emoticonButton.SetActive(false);
             }
             else if (isTouchDragStart && (remainZoomTime <= 0f || Input.GetMouseButtonUp(0)))
             {
                 if (Common.mainUserInfo.currentStageIndex == 0 &&
-                    GameManager.Instance.gamePlayMode == GamePlayMode.Room_Single)
+                    GameManager.Instance.gamePlayMode == GamePlayMode.Single_Stage)
                 {
                     Debug.DrawRay(shootPosition.position, shootPosition.forward * 50f, Color.black);
 
@@ -532,7 +532,7 @@ public class PlayerManager : MonoBehaviour
 
                     if (!NetworkManager.Instance.isConnected)
                     {
-                        if (GameManager.Instance.gamePlayMode == GamePlayMode.Room_Single || 
+                        if (GameManager.Instance.gamePlayMode == GamePlayMode.Single_Stage || 
                             GameManager.Instance.gamePlayMode == GamePlayMode.Single_Mini || 
                             GameManager.Instance.gamePlayMode == GamePlayMode.Single_Mode
                             )
@@ -593,12 +593,12 @@ public class PlayerManager : MonoBehaviour
         Common.InGmaeManager.leftButtonsGrid.repositionNow = true;
 
 
-        if (GameManager.Instance.gamePlayMode >= GamePlayMode.Multi && GameManager.Instance.gamePlayMode <= GamePlayMode.Universal)
+        if (GameManager.Instance.gamePlayMode >= GamePlayMode.Multi_1 && GameManager.Instance.gamePlayMode <= GamePlayMode.Multi_5)
         {
             Common.InGmaeManager.emoticonButton.SetActive(true);
         }
 
-        if (GameManager.Instance.gamePlayMode == GamePlayMode.Room_Single || 
+        if (GameManager.Instance.gamePlayMode == GamePlayMode.Single_Stage || 
             GameManager.Instance.gamePlayMode == GamePlayMode.Single_Mode || 
             GameManager.Instance.gamePlayMode == GamePlayMode.Single_Mini
             )
@@ -870,8 +870,8 @@ public class PlayerManager : MonoBehaviour
                     else
                         touchStartPoz.y = touchStartPoz.y + rotateSpeed;
 
-                    float addPowerX = ((float)(touchEndPoz.x - touchStartPoz.x) * (controlPower + reduceScopuPower) / Screen.width / 2) * Time.deltaTime * spreadSpeed;
-                    float addPowerY = ((float)(touchEndPoz.y - touchStartPoz.y) * (controlPower + reduceScopuPower) / Screen.height / 2) * Time.deltaTime * spreadSpeed;
+                    float addPowerX = ((touchEndPoz.x - touchStartPoz.x) * (controlPower + reduceScopuPower) / Screen.width / 2) * Time.deltaTime * spreadSpeed;
+                    float addPowerY = ((touchEndPoz.y - touchStartPoz.y) * (controlPower + reduceScopuPower) / Screen.height / 2) * Time.deltaTime * spreadSpeed;
 
                     Rotation(addPowerX, addPowerY);
                 }
