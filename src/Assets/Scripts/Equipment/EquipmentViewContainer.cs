@@ -612,7 +612,7 @@ public class EquipmentViewContainer : MonoBehaviour {
 	}
 
 	public void OnBuyItem () {
-		if (3 <= (int)GameManager.Instance.gamePlayMode && (int)GameManager.Instance.gamePlayMode <= 7) {
+		if (GamePlayMode.Multi_1 <= GameManager.Instance.gamePlayMode && GameManager.Instance.gamePlayMode <= GamePlayMode.Multi_5) {
 			PopupDialogController.Create(StringDatabase.GetString("UI_DialogTitleMessage"), StringDatabase.GetString("UI_MultiplayingItemCanNotBuyDesc"), PopupType.MB_OK, null, "OnConfirm", "OnCancel");
 			return;
 		}

@@ -134,32 +134,32 @@ public class LobbyMultiViewContainer : MonoBehaviour
 
     public void OnStartMultiPlay(GameObject selected)
     {
-        if (int.Parse(selected.name) + 3 == 3 && (int)MoveOpenMenuManager.Instance.multi_1_LimitedData.level > (int)Common.mainUserInfo.level)
+        if (int.Parse(selected.name) + (int)GamePlayMode.Multi_1 == (int)GamePlayMode.Multi_1 && (int)MoveOpenMenuManager.Instance.multi_1_LimitedData.level > (int)Common.mainUserInfo.level)
         {
             return;
         }
 
-        if (int.Parse(selected.name) + 3 == 4 && (int)MoveOpenMenuManager.Instance.multi_2_LimitedData.level > (int)Common.mainUserInfo.level)
+        if (int.Parse(selected.name) + (int)GamePlayMode.Multi_1 == (int)GamePlayMode.Multi_2 && (int)MoveOpenMenuManager.Instance.multi_2_LimitedData.level > (int)Common.mainUserInfo.level)
         {
             return;
         }
 
-        if (int.Parse(selected.name) + 3 == 5 && (int)MoveOpenMenuManager.Instance.multi_3_LimitedData.level > (int)Common.mainUserInfo.level)
+        if (int.Parse(selected.name) + (int)GamePlayMode.Multi_1 == (int)GamePlayMode.Multi_3 && (int)MoveOpenMenuManager.Instance.multi_3_LimitedData.level > (int)Common.mainUserInfo.level)
         {
             return;
         }
 
-        if (int.Parse(selected.name) + 3 == 6 && (int)MoveOpenMenuManager.Instance.multi_3_LimitedData.level > (int)Common.mainUserInfo.level)
+        if (int.Parse(selected.name) + (int)GamePlayMode.Multi_1 == (int)GamePlayMode.Multi_4 && (int)MoveOpenMenuManager.Instance.multi_3_LimitedData.level > (int)Common.mainUserInfo.level)
         {
             return;
         }
 
-        if (int.Parse(selected.name) + 3 == 7 && (int)MoveOpenMenuManager.Instance.multi_3_LimitedData.level > (int)Common.mainUserInfo.level)
+        if (int.Parse(selected.name) + (int)GamePlayMode.Multi_1 == (int)GamePlayMode.Multi_5 && (int)MoveOpenMenuManager.Instance.multi_3_LimitedData.level > (int)Common.mainUserInfo.level)
         {
             return;
         }
 
-        if (int.Parse(selected.name) + 3 == 3 && Common.multiEasyLimitCoin <= (int)Common.mainUserInfo.gold)
+        if (int.Parse(selected.name) + (int)GamePlayMode.Multi_1 == (int)GamePlayMode.Multi_1 && Common.multiEasyLimitCoin <= (int)Common.mainUserInfo.gold)
         {
             PopupDialogController.Create(
                 StringDatabase.GetString("UI_DialogTitleMessage"),
@@ -175,7 +175,7 @@ public class LobbyMultiViewContainer : MonoBehaviour
             return;
         }
 
-        if (int.Parse(selected.name) + 3 == 4 && Common.multiNomalLimitCoin <= (int)Common.mainUserInfo.gold)
+        if (int.Parse(selected.name) + (int)GamePlayMode.Multi_1 == (int)GamePlayMode.Multi_2 && Common.multiNomalLimitCoin <= (int)Common.mainUserInfo.gold)
         {
             PopupDialogController.Create(
                 StringDatabase.GetString("UI_DialogTitleMessage"),
@@ -284,7 +284,7 @@ public class LobbyMultiViewContainer : MonoBehaviour
             waitRoomContainer.SetActive(true);
             UIHelper.ResetForwardTweener(waitRoomContainer);
             player1_NameLabel.text = GooglePlayManager.Instance.player.name;
-            NetworkManager.Instance.ConnectRoom((GamePlayMode)int.Parse(selected.name) + 3);
+            NetworkManager.Instance.ConnectRoom((GamePlayMode)int.Parse(selected.name) + (int)GamePlayMode.Multi_1);
 
             SetFindRivalSound(true);
             

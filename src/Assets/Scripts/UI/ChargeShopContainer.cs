@@ -104,9 +104,9 @@ public class ChargeShopContainer : MonoBehaviour
 		{
 			if (chargeType == GameDataBase.GetInstance().shopDatase[i].type && GameDataBase.GetInstance().shopDatase[i].isShow)
 			{
-				GameObject original = Common.ResourceLoad("Prefabs/UI/ChargeItemContainer", FileType.prefab, true) as GameObject;
-				ChargeItemContainer component = NGUITools.AddChild(itemGrid.gameObject, original).GetComponent<ChargeItemContainer>();
-				component.SetItem(GameDataBase.GetInstance().shopDatase[i], base.gameObject, "OnPurchase");
+				GameObject itemPrefab = Common.ResourceLoad("Prefabs/UI/ChargeItemContainer", FileType.prefab, true) as GameObject;
+				ChargeItemContainer chargeItem = NGUITools.AddChild(itemGrid.gameObject, itemPrefab).GetComponent<ChargeItemContainer>();
+				chargeItem.SetItem(GameDataBase.GetInstance().shopDatase[i], base.gameObject, "OnPurchase");
 			}
 		}
 		itemGrid.repositionNow = true;
@@ -118,9 +118,9 @@ public class ChargeShopContainer : MonoBehaviour
 		int count = itemGrid.GetChildList().Count;
 		for (int i = 0; i < count; i++)
 		{
-			GameObject gameObject = itemGrid.GetChild(i).gameObject;
-			itemGrid.RemoveChild(gameObject.transform);
-			UnityEngine.Object.Destroy(gameObject);
+			GameObject item = itemGrid.GetChild(i).gameObject;
+			itemGrid.RemoveChild(item.transform);
+			UnityEngine.Object.Destroy(item);
 		}
 		itemGrid.GetChildList().Clear();
 		itemGrid.repositionNow = true;
@@ -134,7 +134,7 @@ public class ChargeShopContainer : MonoBehaviour
 		{
 			return;
 		}
-		if (3 <= (int)GameManager.Instance.gamePlayMode && (int)GameManager.Instance.gamePlayMode <= 7)
+		if (GamePlayMode.Multi_1 <= GameManager.Instance.gamePlayMode && GameManager.Instance.gamePlayMode <= GamePlayMode.Multi_5)
 		{
 			PopupDialogController.Create(StringDatabase.GetString("UI_DialogTitleMessage"), StringDatabase.GetString("UI_MultiplayingItemCanNotBuyDesc"), PopupType.MB_OK, null, "OnConfirm", "OnCancel");
 		}
