@@ -80,15 +80,9 @@ public class MultiAIManager : MonoBehaviour
 		
 		float targetPos_y = 0f;
 		
-		int plus_y;
-		if(Random.Range(0,2) == 0) plus_y = 0; else plus_y = 1;
+		bool isPlus_y = Random.Range(0,2) != 0;
 		
-		bool isPlus_y = plus_y != 0;
-		
-		int plus_x;
-		if(Random.Range(0,2) == 0) plus_x = 0; else plus_x = 1;
-		
-		bool isPlus_x = plus_x != 0;
+		bool isPlus_x = Random.Range(0,2) != 0;
 		
 		int scor_plus = 0;
 

@@ -249,9 +249,9 @@ public class GunBaseController : MonoBehaviour
             Destroy(armResourceObject);
         }
 
-        ArmData scopePlayData = GameDataBase.GetInstance().GetArmData(index);
+        ArmData armPlayData = GameDataBase.GetInstance().GetArmData(index);
 
-        armResourceObject = Common.ResourceLoad("Prefabs/Arm/" + scopePlayData.prefName, FileType.prefab) as GameObject;
+        armResourceObject = Common.ResourceLoad("Prefabs/Arm/" + armPlayData.prefName, FileType.prefab) as GameObject;
         armResourceObject = Instantiate(armResourceObject, Vector3.zero, Quaternion.identity, armPoint);
         armResourceObject.transform.localRotation = Quaternion.identity;
         armResourceObject.transform.localPosition = Vector3.zero;

@@ -507,7 +507,7 @@ public class MainLobbyController : MonoBehaviour {
 
 		while(!asyncSceneOper.isDone)
 		{
-            if ((float)asyncSceneOper.progress >= 0.9f)
+            if (asyncSceneOper.progress >= 0.9f)
             {
 				Common.nowStageData = stageData;
 				asyncSceneOper.allowSceneActivation = true;

@@ -434,7 +434,7 @@ public class UserInfo
                 itemDurability = 0;
             }
 
-            this.riffleDurability[this.currentRiffleIndex] = (int)itemDurability;
+            this.riffleDurability[this.currentRiffleIndex] = itemDurability;
 
             isNeedSaveData = true;
         }

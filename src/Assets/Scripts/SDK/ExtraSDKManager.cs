@@ -75,7 +75,7 @@ public class ExtraSDKManager : UnityEngine.MonoBehaviour
 	    {
 	    }
 
-	    private void SetListeners(bool flag)
+	    private void SetListeners(bool register)
 	    {
 	    }
 

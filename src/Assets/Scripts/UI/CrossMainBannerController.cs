@@ -96,8 +96,6 @@ public class CrossMainBannerController : MonoBehaviour
 
 	public void OnClickBanner()
 	{
-		string empty = string.Empty;
-        empty = market_google_url[crossMainBannerIndex];
-        Application.OpenURL(empty);
+		Application.OpenURL(market_google_url[crossMainBannerIndex]);
 	}
 }

@@ -74,38 +74,34 @@ public class DailyRewardController : MonoBehaviour
 		SoundManager.Instance.PlaySFX("sys_button");
 		Common.mainUserInfo.dailyRewardItemDate = DateTime.Now;
 		Common.mainUserInfo.dailyRewardItemContCount++;
-		string text = string.Empty;
-		string text2 = nowRecvItem;
-		if (text2 != null)
+		string itemName = string.Empty;
+		switch (nowRecvItem)
 		{
-			switch (text2)
-			{
-			case "coin":
-				Common.mainUserInfo.SetUserGold(nowRecvItemValue, "DailyReward_Coin");
-				text = StringDatabase.GetString("UI_Gold");
-				FacebookManager.Instance.LogAppEvent("Daily_Reward", "Reward Coin " + nowRecvItemValue);
-				break;
-			case "cash":
-				Common.mainUserInfo.SetUserCash(nowRecvItemValue, "DailyReward_Coin");
-				text = StringDatabase.GetString("UI_Cash");
-				FacebookManager.Instance.LogAppEvent("Daily_Reward", "Reward Dia " + nowRecvItemValue);
-				break;
-			case "zoomItem":
-				Common.mainUserInfo.zoomItemCount += nowRecvItemValue;
-				text = StringDatabase.GetString("UI_ZoomItemBuy");
-				Common.mainUserInfo.SaveData();
-				FacebookManager.Instance.LogAppEvent("Daily_Reward", "Reward ZoomItem " + nowRecvItemValue);
-				break;
-			case "windbreakItem":
-				Common.mainUserInfo.noWindItemCount += nowRecvItemValue;
-				text = StringDatabase.GetString("UI_WindCancelItemBuy");
-				Common.mainUserInfo.SaveData();
-				FacebookManager.Instance.LogAppEvent("Daily_Reward", "Reward NoWindItem " + nowRecvItemValue);
-				break;
-			}
+		case "coin":
+			Common.mainUserInfo.SetUserGold(nowRecvItemValue, "DailyReward_Coin");
+			itemName = StringDatabase.GetString("UI_Gold");
+			FacebookManager.Instance.LogAppEvent("Daily_Reward", "Reward Coin " + nowRecvItemValue);
+			break;
+		case "cash":
+			Common.mainUserInfo.SetUserCash(nowRecvItemValue, "DailyReward_Coin");
+			itemName = StringDatabase.GetString("UI_Cash");
+			FacebookManager.Instance.LogAppEvent("Daily_Reward", "Reward Dia " + nowRecvItemValue);
+			break;
+		case "zoomItem":
+			Common.mainUserInfo.zoomItemCount += nowRecvItemValue;
+			itemName = StringDatabase.GetString("UI_ZoomItemBuy");
+			Common.mainUserInfo.SaveData();
+			FacebookManager.Instance.LogAppEvent("Daily_Reward", "Reward ZoomItem " + nowRecvItemValue);
+			break;
+		case "windbreakItem":
+			Common.mainUserInfo.noWindItemCount += nowRecvItemValue;
+			itemName = StringDatabase.GetString("UI_WindCancelItemBuy");
+			Common.mainUserInfo.SaveData();
+			FacebookManager.Instance.LogAppEvent("Daily_Reward", "Reward NoWindItem " + nowRecvItemValue);
+			break;
 		}
 		MainLobbyController._instance.UpdateUserInfo();
-		PopupDialogController.Create(StringDatabase.GetString("UI_DialogTitleMessage"), string.Format(StringDatabase.GetString("UI_DailyRewardDesc"), text, nowRecvItemValue), PopupType.MB_OK, null, "OnConfirm", "OnCancel");
+		PopupDialogController.Create(StringDatabase.GetString("UI_DialogTitleMessage"), string.Format(StringDatabase.GetString("UI_DailyRewardDesc"), itemName, nowRecvItemValue), PopupType.MB_OK, null, "OnConfirm", "OnCancel");
 		Open();
 	}
 
