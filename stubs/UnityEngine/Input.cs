@@ -21,7 +21,7 @@ namespace UnityEngine
 		static Vector2 s_Pos;
 
 		// ---- host side: each call is seen by the next frame that has no earlier event to show ----
-		/// <summary>A key pressed for one frame: GetKeyDown/GetKey in the next frame, GetKeyUp in the frame after.</summary>
+		/// <summary>A key pressed for one frame: GetKeyDown in the next frame, GetKeyUp in the frame after.</summary>
 		public static void PressKey(KeyCode key) => s_Events.Enqueue(new Event { kind = Kind.Key, key = key });
 		/// <summary>Finger (mouse button 0) down at a screen position (pixels, origin bottom left).</summary>
 		public static void Press(float x, float y) => s_Events.Enqueue(new Event { kind = Kind.Press, pos = new Vector2(x, y) });

@@ -8,7 +8,7 @@ namespace UnityEngine
 {
 	public static class PlayerPrefs
 	{
-		// "i:", "f:" or "s:" before each value keeps its kind
+		// "i:" or "s:" before each value keeps its kind
 		static Dictionary<string, string> s_Values;
 
 		static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");

@@ -1,4 +1,4 @@
-// Issue "Multiplayer against the AI, and offline battle": the AI battle, emoticons, the offline battle, the packet protocol.
+// Multiplayer against the AI, and the offline battle: the AI battle, emoticons, the offline battle, the packet protocol.
 using System;
 using System.Globalization;
 using UnityEngine;

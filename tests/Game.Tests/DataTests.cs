@@ -1,4 +1,4 @@
-// Issue "The game's own missing classes": the shipped data, the strings, the saved player and UserInfo's rules.
+// The game's data: the shipped data, the strings, the saved player and UserInfo's rules.
 using System;
 using System.IO;
 using UnityEngine;

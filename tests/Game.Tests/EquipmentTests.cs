@@ -1,4 +1,4 @@
-// Issue "Equipment shop": browse, buy (and too little gold), equip, repair, help items, in the lobby's Equipment tab.
+// The equipment shop: browse, buy (and too little gold), equip, repair, help items, in the lobby's Equipment tab.
 using UnityEngine;
 using Xunit;
 

@@ -1,4 +1,4 @@
-// Issue "Lobby": the tabs, the stage map, the time race list, the daily reward, free coins, game services, more games.
+// The lobby: the tabs, the stage map, the time race list, the daily reward, free coins, game services, more games.
 using System;
 using System.IO;
 using System.Runtime.CompilerServices;

@@ -1,4 +1,4 @@
-// Issue "Multiplayer against the AI", the lobby side: the Multi tab's modes, the wait room, the AI rival, the refusals.
+// Multiplayer against the AI, the lobby side: the Multi tab's modes, the wait room, the AI rival, the refusals.
 using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;

@@ -1,4 +1,4 @@
-// Issue "Settings": the switches, the language, the links, the cloud and sign-in, the support reward, the no-ad restore.
+// The settings: the switches, the language, the links, the cloud and sign-in, the support reward, the no-ad restore.
 using System;
 using System.IO;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Issue "Charge shop, package shop, purchases and their recovery": the billing stand-ins answer unpaid
+// The charge shop, the package shop, purchases and their recovery: the billing stand-ins answer unpaid
 // unless a test makes the next purchase succeed.
 using System;
 using Assets.Scripts.Util;

@@ -1,4 +1,4 @@
-// Issue "Achievements, leaderboards and the analytics events": SocialAchievementData.UpdateDataValue's rule for each type, the story leaderboard, Facebook events.
+// Achievements, leaderboards and the analytics events: SocialAchievementData.UpdateDataValue's rule for each type, the story leaderboard, Facebook events.
 using System.Collections.Generic;
 using System.Linq;
 using Facebook.Unity;

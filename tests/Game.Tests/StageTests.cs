@@ -1,4 +1,4 @@
-// Issue "Play a story stage": play, clear, fail, pause, rifle wear; BulletController's ring score, StageControllerBase.CheckEndGame.
+// Playing a story stage: play, clear, fail, pause, rifle wear; BulletController's ring score, StageControllerBase.CheckEndGame.
 using System;
 using System.Globalization;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Issue "Start": the first start, the second start, the Korean consent wait, the quit dialog.
+// The start: the first start, the second start, the Korean consent wait, the quit dialog.
 using System.Diagnostics;
 using UnityEngine;
 using UnityEngine.SceneManagement;

@@ -1,4 +1,4 @@
-// Issue "Time race and mini game": a time race from the lobby's list to its result and back; the mini game from the side button.
+// The time race and the mini game: a time race from the lobby's list to its result and back; the mini game from the side button.
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
